@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
+using System.IO;
 using System.Net.Http;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
@@ -12,14 +13,15 @@ using System.Reflection;
 using System.Resources;
 using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Telerik.WinControls;
-using Telerik.WinControls.Layouts;
-using Telerik.WinControls.Primitives;
 using Telerik.WinControls.Themes;
 using Telerik.WinControls.UI;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 namespace DraveFen.WifiWizard
 {
 	public partial class Mainform : Form
@@ -676,7 +678,7 @@ namespace DraveFen.WifiWizard
 			{
 				this.ErrorLabel.Visible = false;
 			}
-			this.VersionInfoLabel.Text += string.Format("WizardVersion", Assembly.GetExecutingAssembly().GetName().Version.ToString());
+			this.VersionInfoLabel.Text += string.Format(Mainform.LocalStrings.GetString("WizardVersion"), Assembly.GetExecutingAssembly().GetName().Version.ToString());
 			this.VersionInfoLabel.BringToFront();
 		}
 
@@ -1218,6 +1220,923 @@ namespace DraveFen.WifiWizard
 						}
 					}
 				}
+			}
+		}
+
+		private void ub()
+		{
+			this.Components = new Container();
+			this.LightTheme = new Office2013LightTheme();
+			this.Wizard = new RadWizard();
+			this.WelcomePage = new WizardWelcomePage();
+			this.ModeSelectionPage = new WizardPage();
+			this.ConnectPage = new WizardPage();
+			this.PresetPage = new WizardPage();
+			this.DeviceSelectionPage = new WizardPage();
+			this.ConfirmPage = new WizardPage();
+			this.ScanProgressPage = new WizardPage();
+			this.InterfacePage = new WizardPage();
+			this.ManualConfigPage = new WizardPage();
+			this.CredentialsPage = new WizardPage();
+			this.ConnectingPage = new WizardPage();
+			this.ApplyPage = new WizardPage();
+			this.FinishPage = new WizardPage();
+			this.CompletionPage = new WizardCompletionPage();
+			this.VersionInfoLabel = new Label();
+			this.ErrorLabel = new Label();
+			this.UseExistingRadio = new RadRadioButton();
+			this.CreateNewRadio = new RadRadioButton();
+			this.SilentModeRadio = new RadRadioButton();
+			this.ManualSsidLabel = new Label();
+			this.DeviceIdTextBox = new RadTextBoxControl();
+			this.PassphraseLabel = new Label();
+			this.DeviceNameTextBox = new RadTextBoxControl();
+			this.ManualKeyLabel = new Label();
+			this.ConnectionTypeCombo = new ComboBox();
+			this.RetryButton = new Button();
+			this.PassphraseMismatchLabel = new Label();
+			this.PresetLabel = new Label();
+			this.PresetCombo = new ComboBox();
+			this.PresetNameLabel = new Label();
+			this.OptionsScrollPanel = new RadScrollablePanel();
+			this.AutoStartCheck = new RadCheckBox();
+			this.ManualStartCheck = new RadCheckBox();
+			this.ConnectionTypeLabel = new Label();
+			this.SkipNoticeLabel = new Label();
+			this.ScanFilterTextBox = new RadTextBoxControl();
+			this.HintIconPictureBox = new PictureBox();
+			this.ScanScrollPanel = new RadScrollablePanel();
+			this.ScanStatusLabel = new Label();
+			this.HintLabel = new Label();
+			this.AdapterLabel = new Label();
+			this.AdapterCombo = new ComboBox();
+			this.CountryLabel = new Label();
+			this.CountryCombo = new ComboBox();
+			this.SignalWarningLabel = new Label();
+			this.ChannelLabel = new Label();
+			this.ProfileNameTextBox = new RadTextBoxControl();
+			this.ChannelWarningLabel = new Label();
+			this.NameHintLabel = new Label();
+			this.NameTextBox = new RadTextBoxControl();
+			this.NewSsidLabel = new Label();
+			this.NewSsidTextBox = new RadTextBoxControl();
+			this.KeyConfirmLabel = new Label();
+			this.NewSsidConfirmTextBox = new RadTextBoxControl();
+			this.SsidMismatchLabel = new Label();
+			this.ValidationLabel = new Label();
+			this.LoadingPicture = new PictureBox();
+			this.StatusIconPictureBox = new PictureBox();
+			this.ResultLabel = new Label();
+			this.DescriptionLabel = new Label();
+			this.SuspendLayout();
+			//
+			// Wizard
+			//
+			this.Wizard.Dock = DockStyle.Fill;
+			this.Wizard.Name = "Wizard";
+			this.Wizard.Pages.Add(this.WelcomePage);
+			this.Wizard.Pages.Add(this.ModeSelectionPage);
+			this.Wizard.Pages.Add(this.ConnectPage);
+			this.Wizard.Pages.Add(this.PresetPage);
+			this.Wizard.Pages.Add(this.DeviceSelectionPage);
+			this.Wizard.Pages.Add(this.ConfirmPage);
+			this.Wizard.Pages.Add(this.ScanProgressPage);
+			this.Wizard.Pages.Add(this.InterfacePage);
+			this.Wizard.Pages.Add(this.ManualConfigPage);
+			this.Wizard.Pages.Add(this.CredentialsPage);
+			this.Wizard.Pages.Add(this.ConnectingPage);
+			this.Wizard.Pages.Add(this.ApplyPage);
+			this.Wizard.Pages.Add(this.FinishPage);
+			this.Wizard.Pages.Add(this.CompletionPage);
+			this.Wizard.Next += new EventHandler<WizardCancelEventArgs>(this.HandleNextNavigation);
+			this.Wizard.Previous += new EventHandler<WizardCancelEventArgs>(this.HandlePreviousNavigation);
+			this.Wizard.SelectedPageChanged += new EventHandler<SelectedPageChangedEventArgs>(this.HandlePageChanged);
+			this.Wizard.Cancel += new EventHandler(this.HandleCancelClick);
+			this.Wizard.Finish += new EventHandler(this.HandleExitClick);
+			//
+			// WelcomePage
+			//
+			this.WelcomePage.ContentArea.Controls.Add(this.VersionInfoLabel);
+			this.WelcomePage.ContentArea.Controls.Add(this.ErrorLabel);
+			this.WelcomePage.Title = "Welcome";
+			//
+			// VersionInfoLabel
+			//
+			this.VersionInfoLabel.AutoSize = true;
+			this.VersionInfoLabel.Location = new Point(30, 30);
+			this.VersionInfoLabel.Name = "VersionInfoLabel";
+			this.VersionInfoLabel.Text = "WifiWizard  ";
+			//
+			// ErrorLabel
+			//
+			this.ErrorLabel.AutoSize = true;
+			this.ErrorLabel.ForeColor = Color.Red;
+			this.ErrorLabel.Location = new Point(30, 60);
+			this.ErrorLabel.Name = "ErrorLabel";
+			//
+			// ModeSelectionPage
+			//
+			this.ModeSelectionPage.ContentArea.Controls.Add(this.UseExistingRadio);
+			this.ModeSelectionPage.ContentArea.Controls.Add(this.CreateNewRadio);
+			this.ModeSelectionPage.ContentArea.Controls.Add(this.SilentModeRadio);
+			this.ModeSelectionPage.Title = "Choose what to write";
+			//
+			// UseExistingRadio
+			//
+			this.UseExistingRadio.AutoSize = true;
+			this.UseExistingRadio.Checked = true;
+			this.UseExistingRadio.Location = new Point(30, 30);
+			this.UseExistingRadio.Name = "UseExistingRadio";
+			this.UseExistingRadio.Text = "WiFi configuration";
+			//
+			// CreateNewRadio
+			//
+			this.CreateNewRadio.AutoSize = true;
+			this.CreateNewRadio.Location = new Point(30, 60);
+			this.CreateNewRadio.Name = "CreateNewRadio";
+			this.CreateNewRadio.Text = "Metric format";
+			//
+			// SilentModeRadio
+			//
+			this.SilentModeRadio.AutoSize = true;
+			this.SilentModeRadio.Location = new Point(30, 90);
+			this.SilentModeRadio.Name = "SilentModeRadio";
+			this.SilentModeRadio.Text = "DF format";
+			//
+			// ConnectPage
+			//
+			this.ConnectPage.ContentArea.Controls.Add(this.ManualSsidLabel);
+			this.ConnectPage.ContentArea.Controls.Add(this.DeviceIdTextBox);
+			this.ConnectPage.ContentArea.Controls.Add(this.PassphraseLabel);
+			this.ConnectPage.ContentArea.Controls.Add(this.DeviceNameTextBox);
+			this.ConnectPage.ContentArea.Controls.Add(this.ManualKeyLabel);
+			this.ConnectPage.ContentArea.Controls.Add(this.ConnectionTypeCombo);
+			this.ConnectPage.ContentArea.Controls.Add(this.RetryButton);
+			this.ConnectPage.ContentArea.Controls.Add(this.PassphraseMismatchLabel);
+			this.ConnectPage.Title = "WiFi network";
+			//
+			// ManualSsidLabel
+			//
+			this.ManualSsidLabel.AutoSize = true;
+			this.ManualSsidLabel.Location = new Point(30, 30);
+			this.ManualSsidLabel.Name = "ManualSsidLabel";
+			this.ManualSsidLabel.Text = "SSID";
+			//
+			// DeviceIdTextBox
+			//
+			this.DeviceIdTextBox.Location = new Point(170, 27);
+			this.DeviceIdTextBox.Name = "DeviceIdTextBox";
+			this.DeviceIdTextBox.Size = new Size(300, 20);
+			//
+			// PassphraseLabel
+			//
+			this.PassphraseLabel.AutoSize = true;
+			this.PassphraseLabel.Location = new Point(30, 65);
+			this.PassphraseLabel.Name = "PassphraseLabel";
+			this.PassphraseLabel.Text = "Passphrase";
+			//
+			// DeviceNameTextBox
+			//
+			this.DeviceNameTextBox.Location = new Point(170, 62);
+			this.DeviceNameTextBox.Name = "DeviceNameTextBox";
+			this.DeviceNameTextBox.Size = new Size(300, 20);
+			//
+			// ManualKeyLabel
+			//
+			this.ManualKeyLabel.AutoSize = true;
+			this.ManualKeyLabel.Location = new Point(30, 100);
+			this.ManualKeyLabel.Name = "ManualKeyLabel";
+			this.ManualKeyLabel.Text = "Security";
+			//
+			// ConnectionTypeCombo
+			//
+			this.ConnectionTypeCombo.DropDownStyle = ComboBoxStyle.DropDownList;
+			this.ConnectionTypeCombo.Location = new Point(170, 97);
+			this.ConnectionTypeCombo.Name = "ConnectionTypeCombo";
+			this.ConnectionTypeCombo.Size = new Size(300, 21);
+			//
+			// RetryButton
+			//
+			this.RetryButton.AutoSize = true;
+			this.RetryButton.Location = new Point(170, 135);
+			this.RetryButton.Name = "RetryButton";
+			this.RetryButton.Text = "Add profile";
+			this.RetryButton.Click += new EventHandler(this.ti);
+			//
+			// PassphraseMismatchLabel
+			//
+			this.PassphraseMismatchLabel.AutoSize = true;
+			this.PassphraseMismatchLabel.ForeColor = Color.Red;
+			this.PassphraseMismatchLabel.Location = new Point(170, 175);
+			this.PassphraseMismatchLabel.Name = "PassphraseMismatchLabel";
+			//
+			// PresetPage
+			//
+			this.PresetPage.ContentArea.Controls.Add(this.PresetLabel);
+			this.PresetPage.ContentArea.Controls.Add(this.PresetCombo);
+			this.PresetPage.ContentArea.Controls.Add(this.PresetNameLabel);
+			this.PresetPage.Title = "Saved network";
+			//
+			// PresetLabel
+			//
+			this.PresetLabel.AutoSize = true;
+			this.PresetLabel.Location = new Point(30, 30);
+			this.PresetLabel.Name = "PresetLabel";
+			this.PresetLabel.Text = "Profile";
+			//
+			// PresetCombo
+			//
+			this.PresetCombo.DropDownStyle = ComboBoxStyle.DropDownList;
+			this.PresetCombo.Location = new Point(170, 27);
+			this.PresetCombo.Name = "PresetCombo";
+			this.PresetCombo.Size = new Size(300, 21);
+			this.PresetCombo.SelectedIndexChanged += new EventHandler(this.HandlePresetChanged);
+			//
+			// PresetNameLabel
+			//
+			this.PresetNameLabel.AutoSize = true;
+			this.PresetNameLabel.Location = new Point(170, 62);
+			this.PresetNameLabel.Name = "PresetNameLabel";
+			//
+			// DeviceSelectionPage
+			//
+			this.DeviceSelectionPage.ContentArea.Controls.Add(this.OptionsScrollPanel);
+			this.DeviceSelectionPage.ContentArea.Controls.Add(this.AutoStartCheck);
+			this.DeviceSelectionPage.ContentArea.Controls.Add(this.ManualStartCheck);
+			this.DeviceSelectionPage.ContentArea.Controls.Add(this.ConnectionTypeLabel);
+			this.DeviceSelectionPage.ContentArea.Controls.Add(this.SkipNoticeLabel);
+			this.DeviceSelectionPage.Title = "Devices";
+			//
+			// OptionsScrollPanel
+			//
+			this.OptionsScrollPanel.BorderStyle = BorderStyle.FixedSingle;
+			this.OptionsScrollPanel.Location = new Point(30, 20);
+			this.OptionsScrollPanel.Name = "OptionsScrollPanel";
+			this.OptionsScrollPanel.Size = new Size(480, 160);
+			//
+			// AutoStartCheck
+			//
+			this.AutoStartCheck.AutoSize = true;
+			this.AutoStartCheck.Location = new Point(30, 195);
+			this.AutoStartCheck.Name = "AutoStartCheck";
+			this.AutoStartCheck.Text = "Automatic start";
+			//
+			// ManualStartCheck
+			//
+			this.ManualStartCheck.AutoSize = true;
+			this.ManualStartCheck.Location = new Point(200, 195);
+			this.ManualStartCheck.Name = "ManualStartCheck";
+			this.ManualStartCheck.Text = "Manual start";
+			//
+			// ConnectionTypeLabel
+			//
+			this.ConnectionTypeLabel.AutoSize = true;
+			this.ConnectionTypeLabel.Location = new Point(30, 230);
+			this.ConnectionTypeLabel.Name = "ConnectionTypeLabel";
+			//
+			// SkipNoticeLabel
+			//
+			this.SkipNoticeLabel.AutoSize = true;
+			this.SkipNoticeLabel.Location = new Point(30, 255);
+			this.SkipNoticeLabel.Name = "SkipNoticeLabel";
+			this.SkipNoticeLabel.Visible = false;
+			//
+			// ConfirmPage
+			//
+			this.ConfirmPage.ContentArea.Controls.Add(this.ScanFilterTextBox);
+			this.ConfirmPage.ContentArea.Controls.Add(this.HintIconPictureBox);
+			this.ConfirmPage.ContentArea.Controls.Add(this.ScanScrollPanel);
+			this.ConfirmPage.ContentArea.Controls.Add(this.ScanStatusLabel);
+			this.ConfirmPage.ContentArea.Controls.Add(this.HintLabel);
+			this.ConfirmPage.ContentArea.Controls.Add(this.AdapterLabel);
+			this.ConfirmPage.ContentArea.Controls.Add(this.AdapterCombo);
+			this.ConfirmPage.ContentArea.Controls.Add(this.CountryLabel);
+			this.ConfirmPage.ContentArea.Controls.Add(this.CountryCombo);
+			this.ConfirmPage.ContentArea.Controls.Add(this.SignalWarningLabel);
+			this.ConfirmPage.ContentArea.Controls.Add(this.ChannelLabel);
+			this.ConfirmPage.ContentArea.Controls.Add(this.ProfileNameTextBox);
+			this.ConfirmPage.ContentArea.Controls.Add(this.ChannelWarningLabel);
+			this.ConfirmPage.Title = "Networks in range";
+			//
+			// ScanFilterTextBox
+			//
+			this.ScanFilterTextBox.Location = new Point(30, 12);
+			this.ScanFilterTextBox.Name = "ScanFilterTextBox";
+			this.ScanFilterTextBox.Size = new Size(200, 20);
+			this.ScanFilterTextBox.Visible = false;
+			this.ScanFilterTextBox.TextChanged += new EventHandler(this.HandleFilterChanged);
+			//
+			// HintIconPictureBox
+			//
+			this.HintIconPictureBox.Image = ImageResources.Help;
+			this.HintIconPictureBox.Location = new Point(240, 12);
+			this.HintIconPictureBox.Name = "HintIconPictureBox";
+			this.HintIconPictureBox.Size = new Size(20, 20);
+			this.HintIconPictureBox.SizeMode = PictureBoxSizeMode.StretchImage;
+			this.HintIconPictureBox.Click += new EventHandler(this.HandleHintClick);
+			//
+			// ScanScrollPanel
+			//
+			this.ScanScrollPanel.BorderStyle = BorderStyle.FixedSingle;
+			this.ScanScrollPanel.Location = new Point(30, 40);
+			this.ScanScrollPanel.Name = "ScanScrollPanel";
+			this.ScanScrollPanel.Size = new Size(480, 130);
+			//
+			// ScanStatusLabel
+			//
+			this.ScanStatusLabel.AutoSize = true;
+			this.ScanStatusLabel.Location = new Point(30, 178);
+			this.ScanStatusLabel.Name = "ScanStatusLabel";
+			//
+			// HintLabel
+			//
+			this.HintLabel.AutoSize = true;
+			this.HintLabel.Location = new Point(30, 200);
+			this.HintLabel.Name = "HintLabel";
+			//
+			// AdapterLabel
+			//
+			this.AdapterLabel.AutoSize = true;
+			this.AdapterLabel.Location = new Point(30, 230);
+			this.AdapterLabel.Name = "AdapterLabel";
+			this.AdapterLabel.Text = "Band";
+			//
+			// AdapterCombo
+			//
+			this.AdapterCombo.DropDownStyle = ComboBoxStyle.DropDownList;
+			this.AdapterCombo.Location = new Point(170, 227);
+			this.AdapterCombo.Name = "AdapterCombo";
+			this.AdapterCombo.Size = new Size(200, 21);
+			//
+			// CountryLabel
+			//
+			this.CountryLabel.AutoSize = true;
+			this.CountryLabel.Location = new Point(30, 262);
+			this.CountryLabel.Name = "CountryLabel";
+			this.CountryLabel.Text = "EAP method";
+			//
+			// CountryCombo
+			//
+			this.CountryCombo.Location = new Point(170, 259);
+			this.CountryCombo.Name = "CountryCombo";
+			this.CountryCombo.Size = new Size(200, 21);
+			this.CountryCombo.Items.AddRange(new object[] { "PEAP", "TTLS", "TLS" });
+			//
+			// SignalWarningLabel
+			//
+			this.SignalWarningLabel.AutoSize = true;
+			this.SignalWarningLabel.ForeColor = Color.Red;
+			this.SignalWarningLabel.Location = new Point(380, 262);
+			this.SignalWarningLabel.Name = "SignalWarningLabel";
+			this.SignalWarningLabel.Text = "!";
+			//
+			// ChannelLabel
+			//
+			this.ChannelLabel.AutoSize = true;
+			this.ChannelLabel.Location = new Point(30, 294);
+			this.ChannelLabel.Name = "ChannelLabel";
+			this.ChannelLabel.Text = "Identity";
+			//
+			// ProfileNameTextBox
+			//
+			this.ProfileNameTextBox.Location = new Point(170, 291);
+			this.ProfileNameTextBox.Name = "ProfileNameTextBox";
+			this.ProfileNameTextBox.Size = new Size(200, 20);
+			//
+			// ChannelWarningLabel
+			//
+			this.ChannelWarningLabel.AutoSize = true;
+			this.ChannelWarningLabel.ForeColor = Color.Red;
+			this.ChannelWarningLabel.Location = new Point(380, 294);
+			this.ChannelWarningLabel.Name = "ChannelWarningLabel";
+			this.ChannelWarningLabel.Text = "!";
+			//
+			// ScanProgressPage
+			//
+			this.ScanProgressPage.Title = "Scanning";
+			//
+			// InterfacePage
+			//
+			this.InterfacePage.Title = "Interface";
+			//
+			// ManualConfigPage
+			//
+			this.ManualConfigPage.ContentArea.Controls.Add(this.NameHintLabel);
+			this.ManualConfigPage.ContentArea.Controls.Add(this.NameTextBox);
+			this.ManualConfigPage.Title = "Service port";
+			//
+			// NameHintLabel
+			//
+			this.NameHintLabel.AutoSize = true;
+			this.NameHintLabel.Location = new Point(30, 30);
+			this.NameHintLabel.Name = "NameHintLabel";
+			this.NameHintLabel.Text = "Port";
+			//
+			// NameTextBox
+			//
+			this.NameTextBox.Location = new Point(170, 27);
+			this.NameTextBox.Name = "NameTextBox";
+			this.NameTextBox.Size = new Size(100, 20);
+			this.NameTextBox.Text = "8099";
+			//
+			// CredentialsPage
+			//
+			this.CredentialsPage.ContentArea.Controls.Add(this.NewSsidLabel);
+			this.CredentialsPage.ContentArea.Controls.Add(this.NewSsidTextBox);
+			this.CredentialsPage.ContentArea.Controls.Add(this.KeyConfirmLabel);
+			this.CredentialsPage.ContentArea.Controls.Add(this.NewSsidConfirmTextBox);
+			this.CredentialsPage.ContentArea.Controls.Add(this.SsidMismatchLabel);
+			this.CredentialsPage.ContentArea.Controls.Add(this.ValidationLabel);
+			this.CredentialsPage.Title = "New SSID";
+			//
+			// NewSsidLabel
+			//
+			this.NewSsidLabel.AutoSize = true;
+			this.NewSsidLabel.Location = new Point(30, 30);
+			this.NewSsidLabel.Name = "NewSsidLabel";
+			this.NewSsidLabel.Text = "New SSID";
+			//
+			// NewSsidTextBox
+			//
+			this.NewSsidTextBox.Location = new Point(170, 27);
+			this.NewSsidTextBox.Name = "NewSsidTextBox";
+			this.NewSsidTextBox.Size = new Size(300, 20);
+			//
+			// KeyConfirmLabel
+			//
+			this.KeyConfirmLabel.AutoSize = true;
+			this.KeyConfirmLabel.Location = new Point(30, 65);
+			this.KeyConfirmLabel.Name = "KeyConfirmLabel";
+			this.KeyConfirmLabel.Text = "Confirm SSID";
+			//
+			// NewSsidConfirmTextBox
+			//
+			this.NewSsidConfirmTextBox.Location = new Point(170, 62);
+			this.NewSsidConfirmTextBox.Name = "NewSsidConfirmTextBox";
+			this.NewSsidConfirmTextBox.Size = new Size(300, 20);
+			//
+			// SsidMismatchLabel
+			//
+			this.SsidMismatchLabel.AutoSize = true;
+			this.SsidMismatchLabel.ForeColor = Color.Red;
+			this.SsidMismatchLabel.Location = new Point(170, 95);
+			this.SsidMismatchLabel.Name = "SsidMismatchLabel";
+			this.SsidMismatchLabel.Visible = false;
+			this.SsidMismatchLabel.Text = "The two SSIDs differ";
+			//
+			// ValidationLabel
+			//
+			this.ValidationLabel.AutoSize = true;
+			this.ValidationLabel.ForeColor = Color.Red;
+			this.ValidationLabel.Location = new Point(170, 120);
+			this.ValidationLabel.Name = "ValidationLabel";
+			this.ValidationLabel.Visible = false;
+			this.ValidationLabel.Text = "The SSID is longer than 32 bytes";
+			//
+			// ConnectingPage
+			//
+			this.ConnectingPage.Title = "Connecting";
+			//
+			// ApplyPage
+			//
+			this.ApplyPage.ContentArea.Controls.Add(this.LoadingPicture);
+			this.ApplyPage.Title = "Writing the configuration";
+			//
+			// LoadingPicture
+			//
+			this.LoadingPicture.Image = ImageResources.Loading;
+			this.LoadingPicture.Location = new Point(30, 30);
+			this.LoadingPicture.Name = "LoadingPicture";
+			this.LoadingPicture.Size = new Size(64, 64);
+			this.LoadingPicture.Visible = false;
+			//
+			// FinishPage
+			//
+			this.FinishPage.ContentArea.Controls.Add(this.StatusIconPictureBox);
+			this.FinishPage.ContentArea.Controls.Add(this.ResultLabel);
+			this.FinishPage.ContentArea.Controls.Add(this.DescriptionLabel);
+			this.FinishPage.Title = "Result";
+			//
+			// StatusIconPictureBox
+			//
+			this.StatusIconPictureBox.Location = new Point(30, 30);
+			this.StatusIconPictureBox.Name = "StatusIconPictureBox";
+			this.StatusIconPictureBox.Size = new Size(48, 48);
+			this.StatusIconPictureBox.SizeMode = PictureBoxSizeMode.StretchImage;
+			//
+			// ResultLabel
+			//
+			this.ResultLabel.AutoSize = true;
+			this.ResultLabel.Location = new Point(100, 30);
+			this.ResultLabel.Name = "ResultLabel";
+			//
+			// DescriptionLabel
+			//
+			this.DescriptionLabel.AutoSize = true;
+			this.DescriptionLabel.Location = new Point(100, 150);
+			this.DescriptionLabel.Name = "DescriptionLabel";
+			//
+			// CompletionPage
+			//
+			this.CompletionPage.Title = "Done";
+			//
+			// Mainform
+			//
+			this.AutoScaleDimensions = new SizeF(6f, 13f);
+			this.AutoScaleMode = AutoScaleMode.Font;
+			this.ClientSize = new Size(Mainform.DefaultWidth, 520);
+			this.Controls.Add(this.Wizard);
+			this.Icon = ImageResources.WifiWizard;
+			this.Name = "Mainform";
+			this.Text = "WifiWizard";
+			this.Load += new EventHandler(this.HandleFormLoad);
+			this.Shown += new EventHandler(this.HandleShown);
+			this.FormClosing += new FormClosingEventHandler(this.HandleFormClosing);
+			this.HelpRequested += new HelpEventHandler(this.HandleHelpRequested);
+			this.ResumeLayout(false);
+			this.PerformLayout();
+		}
+
+		private static string ProfilesPath
+		{
+			get
+			{
+				return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "DraveFen", "WifiWizard", "profiles.json");
+			}
+		}
+
+		private static AppLinks.NetworkProfile[] LoadProfiles()
+		{
+			if (Mainform.Profiles == null)
+			{
+				Mainform.Profiles = File.Exists(Mainform.ProfilesPath) ? JsonConvert.DeserializeObject<AppLinks.NetworkProfile[]>(File.ReadAllText(Mainform.ProfilesPath)) : new AppLinks.NetworkProfile[0];
+			}
+			return Mainform.Profiles;
+		}
+
+		private AppLinks.NetworkProfile SelectedProfile()
+		{
+			return (this.PresetCombo.SelectedIndex < 0) ? null : Mainform.Profiles[this.PresetCombo.SelectedIndex];
+		}
+
+		private void ti(object sender, EventArgs e)
+		{
+			if (this.DeviceIdTextBox.Text.Length == 0 || this.DeviceNameTextBox.Text.Length == 0)
+			{
+				this.PassphraseMismatchLabel.Text = Mainform.LocalizedTitle;
+				return;
+			}
+			this.PassphraseMismatchLabel.Text = string.Empty;
+			AppLinks.NetworkProfile profile = new AppLinks.NetworkProfile();
+			profile.Name = this.DeviceIdTextBox.Text;
+			profile.Ssid = this.DeviceIdTextBox.Text;
+			profile.Passphrase = this.DeviceNameTextBox.Text;
+			profile.Security = this.ConnectionTypeCombo.SelectedIndex;
+			List<AppLinks.NetworkProfile> profiles = new List<AppLinks.NetworkProfile>(Mainform.LoadProfiles());
+			int index = profiles.FindIndex(p => p.Name == profile.Name);
+			if (index < 0)
+			{
+				profiles.Add(profile);
+			}
+			else
+			{
+				profiles[index] = profile;
+			}
+			Mainform.Profiles = profiles.ToArray();
+			Mainform.PresetProfile = profile.Name;
+		}
+
+		private async Task td()
+		{
+			if (this.DeviceIdTextBox.Text.Length > 0 && this.DeviceNameTextBox.Text.Length > 0)
+			{
+				this.ti(null, null);
+			}
+			string json = JsonConvert.SerializeObject(Mainform.LoadProfiles());
+			string path = Mainform.ProfilesPath;
+			// The file is written off the UI thread; the page changes once it is saved.
+			await Task.Run(delegate
+			{
+				Directory.CreateDirectory(Path.GetDirectoryName(path));
+				File.WriteAllText(path, json);
+			});
+			this.Wizard.SelectedPage = this.PresetPage;
+		}
+
+		private void si()
+		{
+			this.PresetCombo.Items.Clear();
+			foreach (AppLinks.NetworkProfile profile in Mainform.LoadProfiles())
+			{
+				this.PresetCombo.Items.Add(profile.Name);
+			}
+			if (this.PresetCombo.Items.Count > 0)
+			{
+				this.PresetCombo.SelectedIndex = Math.Max(this.PresetCombo.Items.IndexOf(Mainform.PresetProfile), 0);
+			}
+		}
+
+		private void HandlePresetChanged(object sender, EventArgs e)
+		{
+			AppLinks.NetworkProfile profile = this.SelectedProfile();
+			this.PresetNameLabel.Text = (profile == null) ? string.Empty : profile.Ssid;
+			this.ScanFilterTextBox.Text = this.PresetNameLabel.Text;
+		}
+
+		private void sz(object state)
+		{
+			Mainform.Devices = DeviceScanner.Scan(out Mainform.InterfaceTypes);
+		}
+
+		private void sk()
+		{
+			this.sz(null);
+			Mainform.ScanCache = null;
+			Mainform.HasDeviceSelected = false;
+			this.OptionsScrollPanel.Controls.Clear();
+			foreach (DraveFenHandle device in Mainform.Devices)
+			{
+				RadCheckBox box = new RadCheckBox();
+				box.AutoSize = true;
+				box.Location = new Point(10, 10 + this.OptionsScrollPanel.Controls.Count * 25);
+				box.Tag = device;
+				box.Text = device.Serial + "   " + device.Description;
+				box.CheckedChanged += new EventHandler(this.HandleDeviceChecked);
+				this.OptionsScrollPanel.Controls.Add(box);
+			}
+			if (Mainform.Devices.Length == 0)
+			{
+				this.ShowSerialStatus();
+			}
+			else
+			{
+				this.ClearStatus();
+			}
+		}
+
+		private List<DraveFenHandle> CheckedDevices()
+		{
+			List<DraveFenHandle> devices = new List<DraveFenHandle>();
+			foreach (RadCheckBox box in this.OptionsScrollPanel.Controls)
+			{
+				if (box.Checked)
+				{
+					devices.Add((DraveFenHandle)box.Tag);
+				}
+			}
+			return devices;
+		}
+
+		private void HandleDeviceChecked(object sender, EventArgs e)
+		{
+			Mainform.HasDeviceSelected = this.CheckedDevices().Count > 0;
+		}
+
+		private void sa(bool selected)
+		{
+			foreach (RadCheckBox box in this.OptionsScrollPanel.Controls)
+			{
+				box.Checked = selected;
+			}
+			Mainform.HasDeviceSelected = selected;
+		}
+
+		private bool sb()
+		{
+			// The attached devices are probed at most once a second.
+			if (DateTime.Now - Mainform.LastProbeTime < TimeSpan.FromSeconds(1.0))
+			{
+				return true;
+			}
+			Mainform.LastProbeTime = DateTime.Now;
+			ScannedType[] types;
+			List<string> attached = new List<string>();
+			foreach (DraveFenHandle device in DeviceScanner.Scan(out types))
+			{
+				attached.Add(device.Serial);
+			}
+			foreach (DraveFenHandle device in this.CheckedDevices())
+			{
+				if (!attached.Contains(device.Serial))
+				{
+					Mainform.HasDeviceSelected = false;
+					return false;
+				}
+			}
+			return true;
+		}
+
+		private void sq()
+		{
+			this.ChannelWarningLabel.Visible = false;
+			this.SignalWarningLabel.Visible = false;
+		}
+
+		private void sc(bool append)
+		{
+			if (!append)
+			{
+				this.ScanScrollPanel.Controls.Clear();
+			}
+			foreach (SessionState network in Mainform.ScanResults)
+			{
+				Label label = new Label();
+				label.AutoSize = true;
+				label.Location = new Point(10, 5 + this.ScanScrollPanel.Controls.Count * 22);
+				label.Text = network.Label + "   " + network.LastResult + " dBm";
+				this.ScanScrollPanel.Controls.Add(label);
+			}
+		}
+
+		private void ty()
+		{
+			this.ScanStatusLabel.Text = string.Format("{0} networks found", Mainform.ScanResults.Count);
+		}
+
+		private void se()
+		{
+			AppLinks.NetworkProfile profile = this.SelectedProfile();
+			bool enterprise = profile != null && profile.Security == 3;
+			this.CountryLabel.Visible = enterprise;
+			this.CountryCombo.Visible = enterprise;
+			this.ChannelLabel.Visible = enterprise;
+			this.ProfileNameTextBox.Visible = enterprise;
+			this.HintIconPictureBox.Visible = Mainform.ScanResults.Count == 0;
+			if (Mainform.ScanResults.Count == 0)
+			{
+				this.ShowHint();
+			}
+			else
+			{
+				this.ClearHint();
+			}
+		}
+
+		private void HandleHintClick(object sender, EventArgs e)
+		{
+			this.ScanFilterTextBox.Visible = true;
+		}
+
+		private void HandleFilterChanged(object sender, EventArgs e)
+		{
+			if (Mainform.IsScanPage)
+			{
+				Mainform.ScanResults = NetworkHelper.gr(this.ScanFilterTextBox, ref Mainform.ScanCache);
+				this.sc(false);
+				this.ty();
+				this.se();
+			}
+		}
+
+		private byte sx()
+		{
+			if (!this.CountryCombo.Visible)
+			{
+				return 0;
+			}
+			if (this.CountryCombo.Text.Length == 0 || this.ProfileNameTextBox.Text.Length == 0)
+			{
+				return 2;
+			}
+			if (this.CountryCombo.Text.Length < 2 || this.ProfileNameTextBox.Text.Length < 5)
+			{
+				return 1;
+			}
+			return 0;
+		}
+
+		private static void AddConfig(JObject settings)
+		{
+			JObject config = JObject.Parse(Mainform.PendingConfig);
+			config.Merge(settings);
+			Mainform.PendingConfig = config.ToString(Formatting.None);
+		}
+
+		private void sf()
+		{
+			Mainform.PendingConfig = new JObject
+			{
+				{ "Mode", Mainform.CurrentMode.ToString() },
+				{ "Server", AppSettings.id },
+				{ "Ia", AppSettings.ia }
+			}.ToString(Formatting.None);
+		}
+
+		private void sy()
+		{
+			this.sf();
+			AppLinks.NetworkProfile profile = this.SelectedProfile() ?? new AppLinks.NetworkProfile();
+			Mainform.AddConfig(new JObject
+			{
+				{ "AutoStart", this.AutoStartCheck.Checked },
+				{ "ManualStart", this.ManualStartCheck.Checked },
+				{ "Band", this.AdapterCombo.SelectedIndex },
+				{ "Ssid", profile.Ssid },
+				{ "Passphrase", profile.Passphrase },
+				{ "Security", profile.Security },
+				{ "Eap", this.CountryCombo.Text },
+				{ "Identity", this.ProfileNameTextBox.Text }
+			});
+		}
+
+		private void sr(bool direct)
+		{
+			Mainform.AddConfig(new JObject
+			{
+				{ "Port", int.Parse(this.NameTextBox.Text) },
+				{ "Direct", direct }
+			});
+		}
+
+		private void ss()
+		{
+			if (this.NewSsidTextBox.Text.Length > 0)
+			{
+				Mainform.AddConfig(new JObject { { "NewSsid", this.NewSsidTextBox.Text } });
+			}
+		}
+
+		private void st()
+		{
+			Mainform.ConfigBytes = Encoding.UTF8.GetBytes(Mainform.PendingConfig);
+			if (Mainform.ConfigBytes.Length > Mainform.MaxPayloadSize)
+			{
+				Mainform.ConfigBytes = null;
+			}
+		}
+
+		private bool ta(RadTextBoxControl box, int max, bool required)
+		{
+			int value;
+			if (box.Text.Length == 0)
+			{
+				return required;
+			}
+			return !int.TryParse(box.Text, out value) || value < 1 || value > max;
+		}
+
+		private bool tb(RadTextBoxControl box)
+		{
+			return Encoding.UTF8.GetByteCount(box.Text) > 32;
+		}
+
+		private void su()
+		{
+			base.Invoke(new MethodInvoker(delegate
+			{
+				this.LoadingPicture.Visible = true;
+				this.BringLoadingToFront();
+			}));
+			this.st();
+			Mainform.IsRetryNeeded = false;
+			Mainform.StatusLines = new string[5];
+			int line = 0;
+			foreach (DraveFenHandle device in (List<DraveFenHandle>)base.Invoke(new Func<List<DraveFenHandle>>(this.CheckedDevices)))
+			{
+				bool written = false;
+				// A protected device asks for its password once; a declined dialog skips it.
+				if (string.IsNullOrEmpty(device.Password) || Mainform.ErrorMessages.Contains(device.Password) || (DialogResult)base.Invoke(new Func<DialogResult>(delegate
+				{
+					Mainform.ProgressValue = base.Left;
+					Mainform.ProgressMax = base.Top;
+					using (Password dialog = new Password(device.Password, device.Description, device.Serial))
+					{
+						return dialog.ShowDialog(this);
+					}
+				})) == DialogResult.OK)
+				{
+					try
+					{
+						if (Mainform.ConfigBytes != null)
+						{
+							device.Write(Mainform.ConfigBytes);
+							written = true;
+						}
+					}
+					catch
+					{
+					}
+				}
+				Mainform.IsRetryNeeded |= !written;
+				if (line < Mainform.StatusLines.Length)
+				{
+					Mainform.StatusLines[line++] = device.Serial + " " + device.Description + ": " + (written ? "written" : "not written");
+				}
+			}
+			base.Invoke(new MethodInvoker(delegate
+			{
+				this.HideLoadingPicture();
+				this.ShowFinishPage();
+			}));
+		}
+
+		private void sv()
+		{
+			this.ResultLabel.Text = string.Join(Mainform.LineBreak, Array.FindAll(Mainform.StatusLines, text => text != null));
+			this.StatusIconPictureBox.Image = Mainform.IsRetryNeeded ? ImageResources.RedCross : ImageResources.GreenTick;
+			if (Mainform.IsRetryNeeded)
+			{
+				this.ShowMessage();
 			}
 		}
 	}

@@ -255,6 +255,7 @@ namespace DraveFen.WifiWizard
             this.Name = StringTable.fr(13215);
             this.ShowIcon = false;
             this.Text = StringTable.fr(13232);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Password_FormClosing);
             this.Load += new System.EventHandler(this.Password_Load);
             this.Shown += new System.EventHandler(this.Password_Shown);
             ((System.ComponentModel.ISupportInitialize)this.descriptionTextBox).EndInit();
