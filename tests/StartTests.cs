@@ -1,19 +1,36 @@
 using System.Windows.Forms;
+using Core;
+using Telerik.WinControls.UI;
 using Xunit;
-
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace DraveFen.WifiWizard.Tests
 {
     public class StartTests
     {
         [Fact]
-        public void Smoke()
+        public void StartShowsTheWelcomePageUnderTheLogoHeader()
         {
-            var form = new Mainform(new string[0]);
-            form.Show();
-            Application.DoEvents();
-            form.Close();
+            using (Wiz wiz = new Wiz())
+            {
+                Assert.Same(wiz.Get<WizardPage>("WelcomePage"), wiz.Page);
+                Assert.IsType<PageHeader>(wiz.Wizard.PageHeaderElement.Children[0].Controls[0]);
+                Assert.Equal(4, wiz.Get<ComboBox>("ConnectionTypeCombo").Items.Count);
+                Assert.Equal(3, wiz.Get<ComboBox>("AdapterCombo").Items.Count);
+                Assert.Contains(typeof(Mainform).Assembly.GetName().Version.ToString(), wiz.Get<Label>("VersionInfoLabel").Text);
+            }
+        }
+
+        [Fact]
+        public void OptionsSetLaunchModeServiceFlagsAndPassphrase()
+        {
+            using (Wiz wiz = new Wiz("12473", "12507", "12699", "12708", "12734[secret]"))
+            {
+                Assert.Equal(StartupMode.WIFI_DF_FormatDevice, Mainform.LaunchMode);
+                Assert.Equal("12516", AppSettings.id);
+                Assert.True(AppSettings.ia);
+                Assert.True((bool)Wiz.Static("IsAutomatic"));
+                Assert.Equal("secret", wiz.Get<TextBox>("DeviceNameTextBox").Text);
+            }
         }
     }
 }
