@@ -11,10 +11,7 @@ namespace DraveFen.WifiWizard.Tests
         {
             using (Wiz wiz = new Wiz())
             {
-                wiz.ToDevicePage("HomeNet", 3);
-                wiz.Check(0);
-                wiz.Next();
-                wiz.WaitFor("ConfirmPage");
+                wiz.ToConfirmPage(3, 0);
                 Assert.Equal(new[] { "HomeNet", "HomeNet-Guest" }, wiz.Get<Panel>("ScanScrollPanel").Controls.Cast<Control>().Select(label => label.Text.Split(' ')[0]));
                 ToolTip tips = wiz.Get<ToolTip>("Tooltips");
                 Label warning = wiz.Get<Label>("ChannelWarningLabel");
@@ -37,10 +34,7 @@ namespace DraveFen.WifiWizard.Tests
         {
             using (Wiz wiz = new Wiz())
             {
-                wiz.ToDevicePage("HomeNet", 1);
-                wiz.Check(0);
-                wiz.Next();
-                wiz.WaitFor("ConfirmPage");
+                wiz.ToConfirmPage(1, 0);
                 Assert.Equal("", wiz.Get<Label>("HintLabel").Text);
                 wiz.Type("ScanFilterTextBox", "Nowhere");
                 Assert.Empty(wiz.Get<Panel>("ScanScrollPanel").Controls);

@@ -36,10 +36,7 @@ namespace DraveFen.WifiWizard.Tests
         {
             using (Wiz wiz = new Wiz())
             {
-                wiz.ToDevicePage("HomeNet", 1);
-                wiz.Check(1);
-                wiz.Next();
-                wiz.WaitFor("ConfirmPage");
+                wiz.ToConfirmPage(1, 1);
                 wiz.AnswerPasswords(null);
                 wiz.Next();
                 wiz.WaitFor("FinishPage");
@@ -54,10 +51,7 @@ namespace DraveFen.WifiWizard.Tests
         {
             using (Wiz wiz = new Wiz())
             {
-                wiz.ToDevicePage("HomeNet", 1);
-                wiz.Check(0);
-                wiz.Next();
-                wiz.WaitFor("ConfirmPage");
+                wiz.ToConfirmPage(1, 0);
                 File.WriteAllText(Path.Combine(wiz.Devices, "devices.txt"), "DF2002;Lab radio;pass42;interface\n");
                 Wiz.Static("LastProbeTime", System.DateTime.MinValue);
                 wiz.Next();

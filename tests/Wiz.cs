@@ -155,6 +155,16 @@ namespace DraveFen.WifiWizard.Tests
             WaitFor("DeviceSelectionPage");
         }
 
+        /// <summary>On to the device page, then Next with the devices checked, to the Confirm page.</summary>
+        internal void ToConfirmPage(int security, params int[] devices)
+        {
+            ToDevicePage("HomeNet", security);
+            foreach (int device in devices)
+                Check(device);
+            Next();
+            WaitFor("ConfirmPage");
+        }
+
         internal void Check(int device)
         {
             ((CheckBox)Get<Panel>("OptionsScrollPanel").Controls[device]).Checked = true;
