@@ -16,7 +16,7 @@ namespace DraveFen.WifiWizard
         /// Only moves on from DeviceSelectionPage; on any other page the call does nothing, so
         /// repeated calls are harmless.
         /// </summary>
-        private void AdvanceFromTeamPage()
+        private void AdvanceFromDeviceSelectionPage()
         {
             if (Instance.Wizard.SelectedPage == DeviceSelectionPage)
                 Instance.Wizard.SelectedPage = ConfirmPage;
@@ -57,9 +57,9 @@ namespace DraveFen.WifiWizard
         }
 
         /// <summary>
-        /// Same guard as AdvanceFromTeamPage: changes page only from DeviceSelectionPage.
+        /// Same guard as AdvanceFromDeviceSelectionPage: changes page only from DeviceSelectionPage.
         /// </summary>
-        private void AdvanceFromTeamPageRetry()
+        private void AdvanceFromDeviceSelectionPageRetry()
         {
             if (Instance.Wizard.SelectedPage == DeviceSelectionPage)
                 Instance.Wizard.SelectedPage = ConfirmPage;
