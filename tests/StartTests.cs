@@ -26,7 +26,7 @@ namespace DraveFen.WifiWizard.Tests
             using (Wiz wiz = new Wiz("12473", "12507", "12699", "12708", "12734[secret]"))
             {
                 Assert.Equal(StartupMode.WIFI_DF_FormatDevice, Mainform.LaunchMode);
-                Assert.Equal("12516", AppSettings.id);
+                Assert.Equal("12516", AppSettings.ServiceId);
                 Assert.True(AppSettings.ia);
                 Assert.True((bool)Wiz.Static("IsAutomatic"));
                 Assert.Equal("secret", wiz.Get<TextBox>("DeviceNameTextBox").Text);

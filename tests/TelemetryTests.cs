@@ -17,7 +17,7 @@ namespace DraveFen.WifiWizard.Tests
             listener.Start();
             try
             {
-                Telemetry.hq("FYWzrd4.tgc", new Version(10, 0, 0, 0), "127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+                Telemetry.SendVersion("FYWzrd4.tgc", new Version(10, 0, 0, 0), "127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
                 Task<TcpClient> accept = listener.AcceptTcpClientAsync();
                 Assert.True(accept.Wait(10000));
                 using (TcpClient client = accept.Result)

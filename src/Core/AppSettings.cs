@@ -5,7 +5,7 @@ namespace Core
         /// <summary>
         /// The service that the devices report to; it is written into their configuration.
         /// </summary>
-        internal static string id;
+        internal static string ServiceId;
 
         /// <summary>
         /// A flag written into the devices' configuration too.

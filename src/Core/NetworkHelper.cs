@@ -10,7 +10,7 @@ namespace Core
         /// <summary>
         /// True when this PC is itself on a WiFi network: an operational wireless interface.
         /// </summary>
-        internal static bool gn()
+        internal static bool IsOnWifi()
         {
             foreach (NetworkInterface adapter in NetworkInterface.GetAllNetworkInterfaces())
             {
@@ -26,7 +26,7 @@ namespace Core
         /// A null cache is filled from the devices' network scan; returns the cached networks whose
         /// SSID holds the filter box's text, all of them when it is empty.
         /// </summary>
-        internal static List<SessionState> gr(RadTextBoxControl filterBox, ref List<SessionState> cache)
+        internal static List<SessionState> FindNetworks(RadTextBoxControl filterBox, ref List<SessionState> cache)
         {
             if (cache == null)
             {

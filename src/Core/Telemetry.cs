@@ -9,7 +9,7 @@ namespace Core
         /// <summary>
         /// Requests http://host/file?version=... in the background; a failure is ignored.
         /// </summary>
-        internal static void hq(string file, Version version, string host)
+        internal static void SendVersion(string file, Version version, string host)
         {
             Task.Run(async delegate
             {

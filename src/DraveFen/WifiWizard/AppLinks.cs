@@ -5,7 +5,7 @@ namespace DraveFen.WifiWizard
         /// <summary>
         /// The help page that the wizard's Help button and F1 open.
         /// </summary>
-        internal const string ff = "http://www.dravefen.com/wifiwizard/help";
+        internal const string HelpPage = "http://www.dravefen.com/wifiwizard/help";
 
         internal enum WizardMode
         {

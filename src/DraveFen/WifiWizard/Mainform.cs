@@ -500,7 +500,7 @@ namespace DraveFen.WifiWizard
 		public Mainform(string[] Switches)
 		{
 			ThemeResolutionService.ApplicationThemeName = StringTable.fr(3601);
-			this.ub();
+			this.InitializeComponent();
 			// The default header children are cleared here, and HandleFormLoad adds the custom
 			// PageHeader in their place.
 			this.Wizard.PageHeaderElement.Children.Clear();
@@ -519,9 +519,9 @@ namespace DraveFen.WifiWizard
 			Mainform.PresetProfile = string.Empty;
 			Mainform.LaunchMode = StartupMode.None;
 			Mainform.IsAutomatic = false;
-			AppSettings.id = StringTable.fr(12394);
+			AppSettings.ServiceId = StringTable.fr(12394);
 			// Every switch is compared against every pattern. When two switches set the same value
-			// (LaunchMode or AppSettings.id), the later one on the command line wins.
+			// (LaunchMode or AppSettings.ServiceId), the later one on the command line wins.
 			foreach (string option in Switches)
 			{
 				if (option == StringTable.fr(12473))
@@ -534,11 +534,11 @@ namespace DraveFen.WifiWizard
 				}
 				if (option == StringTable.fr(12507))
 				{
-					AppSettings.id = StringTable.fr(12516);
+					AppSettings.ServiceId = StringTable.fr(12516);
 				}
 				if (option == StringTable.fr(12601))
 				{
-					AppSettings.id = StringTable.fr(12612);
+					AppSettings.ServiceId = StringTable.fr(12612);
 				}
 				if (option == StringTable.fr(12699))
 				{
@@ -576,7 +576,7 @@ namespace DraveFen.WifiWizard
 				}
 			}
 			// Only the callback is created here. The timer that uses it is built in HandleShown.
-			Mainform.ActionsTimerCallback = new TimerCallback(this.sz);
+			Mainform.ActionsTimerCallback = new TimerCallback(this.ScanDevices);
 		}
 
 		internal void ResetNavigationState()
@@ -637,7 +637,7 @@ namespace DraveFen.WifiWizard
 			this.AdapterCombo.Items.Add("5 GHz " + Mainform.LocalStrings.GetString("TestWifiChannel"));
 			this.AdapterCombo.Items.Add("5 GHz " + Mainform.LocalStrings.GetString("TestUWifiChannel"));
 			Mainform.LocalizedTitle = Mainform.LocalStrings.GetString("NamePasswordMismatch");
-			if (NetworkHelper.gn())
+			if (NetworkHelper.IsOnWifi())
 			{
 				Mainform.IsAutomatic = true;
 			}
@@ -652,7 +652,7 @@ namespace DraveFen.WifiWizard
 			this.Wizard.NextButton.Text = Mainform.LocalStrings.GetString("WizardFinishButton");
 			this.Wizard.CancelButton.Text = Mainform.LocalStrings.GetString("WizardCancelButton");
 			Version version = new Version(10, 0, 0, 0);
-			Telemetry.hq("FYWzrd4.tgc", version, "service.dravefen.com");
+			Telemetry.SendVersion("FYWzrd4.tgc", version, "service.dravefen.com");
 		}
 
 		private void HandleShown(object sender, EventArgs e)
@@ -711,11 +711,11 @@ namespace DraveFen.WifiWizard
 				// Process.Start with a link uses the shell's default handler. If that throws, it
 				// retries through chrome.exe, and any exception from that second attempt is not
 				// caught.
-				Process.Start(AppLinks.ff);
+				Process.Start(AppLinks.HelpPage);
 			}
 			catch
 			{
-				Process.Start("chrome.exe", AppLinks.ff);
+				Process.Start("chrome.exe", AppLinks.HelpPage);
 			}
 		}
 
@@ -723,20 +723,20 @@ namespace DraveFen.WifiWizard
 		{
 			try
 			{
-				Process.Start(AppLinks.ff);
+				Process.Start(AppLinks.HelpPage);
 			}
 			catch
 			{
-				Process.Start("chrome.exe", AppLinks.ff);
+				Process.Start("chrome.exe", AppLinks.HelpPage);
 			}
 		}
 
 		private void HandleNextNavigation(object sender, WizardCancelEventArgs e)
 		{
-			// If sb() fails, all navigation is blocked and ResetNavigationState sends the wizard
+			// If CheckedDevicesAttached() fails, all navigation is blocked and ResetNavigationState sends the wizard
 			// back to DeviceSelectionPage. e is null when this handler is called directly from
 			// HandlePageChanged.
-			if (!this.sb())
+			if (!this.CheckedDevicesAttached())
 			{
 				if (e != null)
 				{
@@ -785,12 +785,12 @@ namespace DraveFen.WifiWizard
 			{
 				if (this.Wizard.SelectedPage == this.ConnectPage)
 				{
-					// Navigation is cancelled and td() is started without being awaited, so the
+					// Navigation is cancelled and SaveProfilesAsync() is started without being awaited, so the
 					// handler returns at once. The wait cursor stays until HandlePageChanged
 					// resets it on the next page change.
 					e.Cancel = true;
 					base.Cursor = Cursors.WaitCursor;
-					Task task = this.td();
+					Task task = this.SaveProfilesAsync();
 					return;
 				}
 				if (this.Wizard.SelectedPage == this.PresetPage)
@@ -813,12 +813,12 @@ namespace DraveFen.WifiWizard
 						e.Cancel = true;
 						return;
 					}
-					// DF format mode skips the scan pages. sf and sq run before the manual
+					// DF format mode skips the scan pages. StartConfig and HideEapWarnings run before the manual
 					// configuration page is shown.
 					if (Mainform.CurrentMode == AppLinks.WizardMode.WIFI_DF_FormatDevice)
 					{
-						this.sf();
-						this.sq();
+						this.StartConfig();
+						this.HideEapWarnings();
 						this.Wizard.SelectedPage = this.ManualConfigPage;
 						e.Cancel = true;
 						return;
@@ -829,12 +829,12 @@ namespace DraveFen.WifiWizard
 				else if (this.Wizard.SelectedPage == this.ConfirmPage)
 				{
 					base.Cursor = Cursors.WaitCursor;
-					// sx returns a status code. 0 means the input passed, 1 selects the
+					// CheckEapFields returns a status code. 0 means the input passed, 1 selects the
 					// WifiEapTooShort tooltip, and any other non-zero value selects FieldRequired.
-					// sy and st run whatever the result.
-					byte ext = this.sx();
-					this.sy();
-					this.st();
+					// StartNetworkConfig and EncodeConfig run whatever the result.
+					byte ext = this.CheckEapFields();
+					this.StartNetworkConfig();
+					this.EncodeConfig();
 					if (ext != 0)
 					{
 						if (ext == 1)
@@ -875,13 +875,13 @@ namespace DraveFen.WifiWizard
 				}
 				else if (this.Wizard.SelectedPage == this.ScanProgressPage)
 				{
-					this.sy();
+					this.StartNetworkConfig();
 					return;
 				}
 				else if (this.Wizard.SelectedPage == this.InterfacePage)
 				{
 					base.Cursor = Cursors.WaitCursor;
-					this.st();
+					this.EncodeConfig();
 					Mainform.HasAdapters = false;
 					ScannedType[] array = Mainform.InterfaceTypes;
 					// HasAdapters becomes true if any non-null entry has IsInterface false. An
@@ -919,14 +919,14 @@ namespace DraveFen.WifiWizard
 							Mainform.HasAdapters = true;
 						}
 					}
-					if (this.ta(this.NameTextBox, 65535, true))
+					if (this.IsBadNumber(this.NameTextBox, 65535, true))
 					{
 						e.Cancel = true;
 						this.NameTextBox.Text = "8099";
 						return;
 					}
-					// sr receives the flag computed just above, so the loop has to run first.
-					this.sr(Mainform.HasAdapters);
+					// AddPortConfig receives the flag computed just above, so the loop has to run first.
+					this.AddPortConfig(Mainform.HasAdapters);
 					if (Mainform.CurrentMode == AppLinks.WizardMode.WIFI_DF_FormatDevice && Mainform.HasAdapters)
 					{
 						this.Wizard.SelectedPage = this.ApplyPage;
@@ -949,21 +949,21 @@ namespace DraveFen.WifiWizard
 					this.SsidMismatchLabel.Visible = false;
 					this.ValidationLabel.Visible = false;
 					// This is an ordinal, case-sensitive comparison. If both boxes are empty the
-					// check passes, and the tb check below is also skipped for an empty SSID.
+					// check passes, and the IsSsidTooLong check below is also skipped for an empty SSID.
 					if (this.NewSsidTextBox.Text != this.NewSsidConfirmTextBox.Text)
 					{
 						this.SsidMismatchLabel.Visible = true;
 						e.Cancel = true;
 						return;
 					}
-					if (this.NewSsidTextBox.Text.Length > 0 && this.tb(this.NewSsidTextBox))
+					if (this.NewSsidTextBox.Text.Length > 0 && this.IsSsidTooLong(this.NewSsidTextBox))
 					{
 						this.ValidationLabel.Visible = true;
 						e.Cancel = true;
 						return;
 					}
 					base.Cursor = Cursors.WaitCursor;
-					this.ss();
+					this.AddNewSsidConfig();
 					return;
 				}
 				else
@@ -979,7 +979,7 @@ namespace DraveFen.WifiWizard
 
 		private void HandlePreviousNavigation(object sender, WizardCancelEventArgs e)
 		{
-			if (!this.sb())
+			if (!this.CheckedDevicesAttached())
 			{
 				if (e != null)
 				{
@@ -1069,9 +1069,9 @@ namespace DraveFen.WifiWizard
 			base.Cursor = Cursors.Default;
 			// The Cancel button is shown only on FinishPage.
 			this.Wizard.CancelButton.Visibility = ((this.Wizard.SelectedPage == this.FinishPage) ? ElementVisibility.Visible : ElementVisibility.Collapsed);
-			// If sb() fails, any page change is redirected to DeviceSelectionPage. That assignment
+			// If CheckedDevicesAttached() fails, any page change is redirected to DeviceSelectionPage. That assignment
 			// raises this handler again for the new page.
-			if (!this.sb())
+			if (!this.CheckedDevicesAttached())
 			{
 				this.Wizard.SelectedPage = this.DeviceSelectionPage;
 				return;
@@ -1084,18 +1084,18 @@ namespace DraveFen.WifiWizard
 				this.Wizard.NextButton.Text = Mainform.NextButtonText;
 				this.Wizard.NextButton.Visibility = ElementVisibility.Visible;
 				Mainform.IsScanPage = true;
-				this.sq();
-				// The cache is passed by ref so gr can replace it. The result list replaces
+				this.HideEapWarnings();
+				// The cache is passed by ref so FindNetworks can replace it. The result list replaces
 				// ScanResults entirely.
-				Mainform.ScanResults = NetworkHelper.gr(this.ScanFilterTextBox, ref Mainform.ScanCache);
+				Mainform.ScanResults = NetworkHelper.FindNetworks(this.ScanFilterTextBox, ref Mainform.ScanCache);
 				if (this.ScanFilterTextBox.Text.Length > 0)
 				{
 					this.ScanFilterTextBox.Visible = true;
 				}
-				this.sc(false);
+				this.ShowNetworks(false);
 				this.HintIconPictureBox.Visible = false;
-				this.ty();
-				this.se();
+				this.ShowNetworkCount();
+				this.ShowEapFieldsAndHint();
 			}
 			else
 			{
@@ -1138,10 +1138,10 @@ namespace DraveFen.WifiWizard
 					this.Wizard.NextButton.Text = Mainform.LocalStrings.GetString("WizardUploadProfileButton");
 					this.Wizard.NextButton.Visibility = ElementVisibility.Visible;
 					// SSID and passphrase given on the command line land in these boxes (see
-					// HandleShown). When both are present, ti runs as if it had been clicked.
+					// HandleShown). When both are present, HandleAddProfileClick runs as if it had been clicked.
 					if (this.DeviceIdTextBox.Text.Length > 0 && this.DeviceNameTextBox.Text.Length > 0 && !Mainform.IsAutomatic)
 					{
-						this.ti(null, null);
+						this.HandleAddProfileClick(null, null);
 					}
 				}
 				else if (this.Wizard.SelectedPage == this.PresetPage)
@@ -1150,7 +1150,7 @@ namespace DraveFen.WifiWizard
 					this.Wizard.BackButton.Visibility = ElementVisibility.Visible;
 					this.Wizard.NextButton.Text = Mainform.NextButtonText;
 					this.Wizard.NextButton.Visibility = ElementVisibility.Visible;
-					this.si();
+					this.ShowProfiles();
 					// A profile given on the command line skips this page, except in automatic
 					// mode.
 					if (Mainform.PresetProfile.Length > 0 && !Mainform.IsAutomatic)
@@ -1170,11 +1170,11 @@ namespace DraveFen.WifiWizard
 					this.ManualStartCheck.Checked = false;
 					this.AutoStartCheck.Checked = true;
 					this.SkipNoticeLabel.Visible = false;
-					this.sk();
+					this.ShowDevices();
 				}
 				else if (this.Wizard.SelectedPage == this.ScanProgressPage)
 				{
-					this.ty();
+					this.ShowNetworkCount();
 				}
 				else if (this.Wizard.SelectedPage != this.InterfacePage)
 				{
@@ -1185,12 +1185,12 @@ namespace DraveFen.WifiWizard
 							base.Cursor = Cursors.WaitCursor;
 							Mainform.IsNavigating = false;
 							// IsBusy is set before the worker starts so that Next and Cancel see
-							// it while su is running. The thread is a background thread, so it
+							// it while WriteDevices is running. The thread is a background thread, so it
 							// does not keep the process alive after the form closes.
 							Mainform.IsBusy = true;
 							this.Wizard.NextButton.Visibility = ElementVisibility.Hidden;
 							this.Wizard.BackButton.Visibility = ElementVisibility.Hidden;
-							this.WorkerThread = new Thread(new ThreadStart(this.su));
+							this.WorkerThread = new Thread(new ThreadStart(this.WriteDevices));
 							this.WorkerThread.IsBackground = true;
 							this.WorkerThread.Start();
 						}
@@ -1200,9 +1200,9 @@ namespace DraveFen.WifiWizard
 							Mainform.IsBusy = false;
 							Mainform.IsNavigating = false;
 							Mainform.LastProbeTime = DateTime.MinValue;
-							this.sv();
-							this.sa(false);
-							// IsFinishing is set only after sv and sa have run.
+							this.ShowResults();
+							this.CheckAllDevices(false);
+							// IsFinishing is set only after ShowResults and CheckAllDevices have run.
 							Mainform.IsFinishing = true;
 							this.SkipNoticeLabel.Visible = false;
 							this.Wizard.BackButton.Visibility = ElementVisibility.Visible;
@@ -1223,7 +1223,7 @@ namespace DraveFen.WifiWizard
 			}
 		}
 
-		private void ub()
+		private void InitializeComponent()
 		{
 			this.Components = new Container();
 			this.LightTheme = new Office2013LightTheme();
@@ -1421,7 +1421,7 @@ namespace DraveFen.WifiWizard
 			this.RetryButton.Location = new Point(170, 135);
 			this.RetryButton.Name = "RetryButton";
 			this.RetryButton.Text = "Add profile";
-			this.RetryButton.Click += new EventHandler(this.ti);
+			this.RetryButton.Click += new EventHandler(this.HandleAddProfileClick);
 			//
 			// PassphraseMismatchLabel
 			//
@@ -1779,7 +1779,7 @@ namespace DraveFen.WifiWizard
 			return (this.PresetCombo.SelectedIndex < 0) ? null : Mainform.Profiles[this.PresetCombo.SelectedIndex];
 		}
 
-		private void ti(object sender, EventArgs e)
+		private void HandleAddProfileClick(object sender, EventArgs e)
 		{
 			if (this.DeviceIdTextBox.Text.Length == 0 || this.DeviceNameTextBox.Text.Length == 0)
 			{
@@ -1806,11 +1806,11 @@ namespace DraveFen.WifiWizard
 			Mainform.PresetProfile = profile.Name;
 		}
 
-		private async Task td()
+		private async Task SaveProfilesAsync()
 		{
 			if (this.DeviceIdTextBox.Text.Length > 0 && this.DeviceNameTextBox.Text.Length > 0)
 			{
-				this.ti(null, null);
+				this.HandleAddProfileClick(null, null);
 			}
 			string json = JsonConvert.SerializeObject(Mainform.LoadProfiles());
 			string path = Mainform.ProfilesPath;
@@ -1823,7 +1823,7 @@ namespace DraveFen.WifiWizard
 			this.Wizard.SelectedPage = this.PresetPage;
 		}
 
-		private void si()
+		private void ShowProfiles()
 		{
 			this.PresetCombo.Items.Clear();
 			foreach (AppLinks.NetworkProfile profile in Mainform.LoadProfiles())
@@ -1843,14 +1843,14 @@ namespace DraveFen.WifiWizard
 			this.ScanFilterTextBox.Text = this.PresetNameLabel.Text;
 		}
 
-		private void sz(object state)
+		private void ScanDevices(object state)
 		{
 			Mainform.Devices = DeviceScanner.Scan(out Mainform.InterfaceTypes);
 		}
 
-		private void sk()
+		private void ShowDevices()
 		{
-			this.sz(null);
+			this.ScanDevices(null);
 			Mainform.ScanCache = null;
 			Mainform.HasDeviceSelected = false;
 			this.OptionsScrollPanel.Controls.Clear();
@@ -1892,7 +1892,7 @@ namespace DraveFen.WifiWizard
 			Mainform.HasDeviceSelected = this.CheckedDevices().Count > 0;
 		}
 
-		private void sa(bool selected)
+		private void CheckAllDevices(bool selected)
 		{
 			foreach (RadCheckBox box in this.OptionsScrollPanel.Controls)
 			{
@@ -1901,7 +1901,7 @@ namespace DraveFen.WifiWizard
 			Mainform.HasDeviceSelected = selected;
 		}
 
-		private bool sb()
+		private bool CheckedDevicesAttached()
 		{
 			// The attached devices are probed at most once a second.
 			if (DateTime.Now - Mainform.LastProbeTime < TimeSpan.FromSeconds(1.0))
@@ -1926,13 +1926,13 @@ namespace DraveFen.WifiWizard
 			return true;
 		}
 
-		private void sq()
+		private void HideEapWarnings()
 		{
 			this.ChannelWarningLabel.Visible = false;
 			this.SignalWarningLabel.Visible = false;
 		}
 
-		private void sc(bool append)
+		private void ShowNetworks(bool append)
 		{
 			if (!append)
 			{
@@ -1948,12 +1948,12 @@ namespace DraveFen.WifiWizard
 			}
 		}
 
-		private void ty()
+		private void ShowNetworkCount()
 		{
 			this.ScanStatusLabel.Text = string.Format("{0} networks found", Mainform.ScanResults.Count);
 		}
 
-		private void se()
+		private void ShowEapFieldsAndHint()
 		{
 			AppLinks.NetworkProfile profile = this.SelectedProfile();
 			bool enterprise = profile != null && profile.Security == 3;
@@ -1981,14 +1981,14 @@ namespace DraveFen.WifiWizard
 		{
 			if (Mainform.IsScanPage)
 			{
-				Mainform.ScanResults = NetworkHelper.gr(this.ScanFilterTextBox, ref Mainform.ScanCache);
-				this.sc(false);
-				this.ty();
-				this.se();
+				Mainform.ScanResults = NetworkHelper.FindNetworks(this.ScanFilterTextBox, ref Mainform.ScanCache);
+				this.ShowNetworks(false);
+				this.ShowNetworkCount();
+				this.ShowEapFieldsAndHint();
 			}
 		}
 
-		private byte sx()
+		private byte CheckEapFields()
 		{
 			if (!this.CountryCombo.Visible)
 			{
@@ -2012,19 +2012,19 @@ namespace DraveFen.WifiWizard
 			Mainform.PendingConfig = config.ToString(Formatting.None);
 		}
 
-		private void sf()
+		private void StartConfig()
 		{
 			Mainform.PendingConfig = new JObject
 			{
 				{ "Mode", Mainform.CurrentMode.ToString() },
-				{ "Server", AppSettings.id },
+				{ "Server", AppSettings.ServiceId },
 				{ "Ia", AppSettings.ia }
 			}.ToString(Formatting.None);
 		}
 
-		private void sy()
+		private void StartNetworkConfig()
 		{
-			this.sf();
+			this.StartConfig();
 			AppLinks.NetworkProfile profile = this.SelectedProfile() ?? new AppLinks.NetworkProfile();
 			Mainform.AddConfig(new JObject
 			{
@@ -2039,7 +2039,7 @@ namespace DraveFen.WifiWizard
 			});
 		}
 
-		private void sr(bool direct)
+		private void AddPortConfig(bool direct)
 		{
 			Mainform.AddConfig(new JObject
 			{
@@ -2048,7 +2048,7 @@ namespace DraveFen.WifiWizard
 			});
 		}
 
-		private void ss()
+		private void AddNewSsidConfig()
 		{
 			if (this.NewSsidTextBox.Text.Length > 0)
 			{
@@ -2056,7 +2056,7 @@ namespace DraveFen.WifiWizard
 			}
 		}
 
-		private void st()
+		private void EncodeConfig()
 		{
 			Mainform.ConfigBytes = Encoding.UTF8.GetBytes(Mainform.PendingConfig);
 			if (Mainform.ConfigBytes.Length > Mainform.MaxPayloadSize)
@@ -2065,7 +2065,7 @@ namespace DraveFen.WifiWizard
 			}
 		}
 
-		private bool ta(RadTextBoxControl box, int max, bool required)
+		private bool IsBadNumber(RadTextBoxControl box, int max, bool required)
 		{
 			int value;
 			if (box.Text.Length == 0)
@@ -2075,19 +2075,19 @@ namespace DraveFen.WifiWizard
 			return !int.TryParse(box.Text, out value) || value < 1 || value > max;
 		}
 
-		private bool tb(RadTextBoxControl box)
+		private bool IsSsidTooLong(RadTextBoxControl box)
 		{
 			return Encoding.UTF8.GetByteCount(box.Text) > 32;
 		}
 
-		private void su()
+		private void WriteDevices()
 		{
 			base.Invoke(new MethodInvoker(delegate
 			{
 				this.LoadingPicture.Visible = true;
 				this.BringLoadingToFront();
 			}));
-			this.st();
+			this.EncodeConfig();
 			Mainform.IsRetryNeeded = false;
 			Mainform.StatusLines = new string[5];
 			int line = 0;
@@ -2130,7 +2130,7 @@ namespace DraveFen.WifiWizard
 			}));
 		}
 
-		private void sv()
+		private void ShowResults()
 		{
 			this.ResultLabel.Text = string.Join(Mainform.LineBreak, Array.FindAll(Mainform.StatusLines, text => text != null));
 			this.StatusIconPictureBox.Image = Mainform.IsRetryNeeded ? ImageResources.RedCross : ImageResources.GreenTick;
