@@ -56,14 +56,14 @@ namespace DraveFen.WifiWizard.Tests
                 Wiz.Static("LastProbeTime", System.DateTime.MinValue);
                 wiz.Next();
                 Assert.Same(wiz.Get<WizardPage>("DeviceSelectionPage"), wiz.Page);
-                Assert.Single(wiz.Get<Panel>("OptionsScrollPanel").Controls);
+                Assert.Single(wiz.Get<Panel>("DeviceScrollPanel").Controls);
             }
         }
 
         [Fact]
         public void PasswordDialogAcceptsOnlyTheRightPasswordAndAbortsWhenClosed()
         {
-            Mainform.ErrorMessages = new System.Collections.Generic.List<string>();
+            Mainform.AcceptedPasswords = new System.Collections.Generic.List<string>();
             foreach (string attempt in new[] { "pass42", "pass42" })
             {
                 using (Password dialog = new Password("pass42", "Lab radio", "DF2002"))
@@ -78,7 +78,7 @@ namespace DraveFen.WifiWizard.Tests
                     Assert.Equal(DialogResult.OK, dialog.DialogResult);
                 }
             }
-            Assert.Equal(new[] { "pass42" }, Mainform.ErrorMessages);
+            Assert.Equal(new[] { "pass42" }, Mainform.AcceptedPasswords);
             using (Password dialog = new Password("pass42", "Lab radio", "DF2002"))
             {
                 dialog.Show();

@@ -14,7 +14,7 @@ namespace DraveFen.WifiWizard.Tests
             File.WriteAllText(Path.Combine(wiz.Devices, "devices.txt"), devices);
             wiz.Next();
             Assert.Same(wiz.Get<WizardPage>("ModeSelectionPage"), wiz.Page);
-            Assert.True(wiz.Get<RadioButton>("SilentModeRadio").Checked);
+            Assert.True(wiz.Get<RadioButton>("DfFormatRadio").Checked);
             wiz.Next();
             wiz.Check(0);
             wiz.Next();
@@ -27,10 +27,10 @@ namespace DraveFen.WifiWizard.Tests
         {
             using (Wiz wiz = DfFormat("DF3003;Cradle;;interface\n"))
             {
-                wiz.Type("NameTextBox", "70000");
+                wiz.Type("PortTextBox", "70000");
                 wiz.Next();
                 Assert.Same(wiz.Get<WizardPage>("ManualConfigPage"), wiz.Page);
-                Assert.Equal("8099", wiz.Get<TextBox>("NameTextBox").Text);
+                Assert.Equal("8099", wiz.Get<TextBox>("PortTextBox").Text);
                 wiz.Next();
                 wiz.Type("NewSsidTextBox", "NewNet");
                 wiz.Type("NewSsidConfirmTextBox", "NewNat");

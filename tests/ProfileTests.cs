@@ -33,9 +33,9 @@ namespace DraveFen.WifiWizard.Tests
             using (Wiz wiz = new Wiz())
             {
                 wiz.Next();
-                wiz.Type("DeviceIdTextBox", "HomeNet");
-                wiz.Get<Button>("RetryButton").PerformClick();
-                Assert.Equal(Wiz.Static("LocalizedTitle"), wiz.Get<Label>("PassphraseMismatchLabel").Text);
+                wiz.Type("ProfileSsidTextBox", "HomeNet");
+                wiz.Get<Button>("AddProfileButton").PerformClick();
+                Assert.Equal(Wiz.Static("NamePasswordMismatchText"), wiz.Get<Label>("PassphraseMismatchLabel").Text);
                 Assert.Null(Wiz.Static("Profiles"));
                 Assert.False(File.Exists(wiz.ProfilesFile));
             }

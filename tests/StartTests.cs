@@ -14,8 +14,8 @@ namespace DraveFen.WifiWizard.Tests
             {
                 Assert.Same(wiz.Get<WizardPage>("WelcomePage"), wiz.Page);
                 Assert.IsType<PageHeader>(wiz.Wizard.PageHeaderElement.Children[0].Controls[0]);
-                Assert.Equal(4, wiz.Get<ComboBox>("ConnectionTypeCombo").Items.Count);
-                Assert.Equal(3, wiz.Get<ComboBox>("AdapterCombo").Items.Count);
+                Assert.Equal(4, wiz.Get<ComboBox>("SecurityCombo").Items.Count);
+                Assert.Equal(3, wiz.Get<ComboBox>("BandCombo").Items.Count);
                 Assert.Contains(typeof(Mainform).Assembly.GetName().Version.ToString(), wiz.Get<Label>("VersionInfoLabel").Text);
             }
         }
@@ -29,7 +29,7 @@ namespace DraveFen.WifiWizard.Tests
                 Assert.Equal("12516", AppSettings.ServiceId);
                 Assert.True(AppSettings.ia);
                 Assert.True((bool)Wiz.Static("IsAutomatic"));
-                Assert.Equal("secret", wiz.Get<TextBox>("DeviceNameTextBox").Text);
+                Assert.Equal("secret", wiz.Get<TextBox>("ProfilePassphraseTextBox").Text);
             }
         }
     }

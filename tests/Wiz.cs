@@ -148,9 +148,9 @@ namespace DraveFen.WifiWizard.Tests
         internal void ToDevicePage(string ssid, int security)
         {
             Next();
-            Type("DeviceIdTextBox", ssid);
-            Type("DeviceNameTextBox", "secret");
-            Get<ComboBox>("ConnectionTypeCombo").SelectedIndex = security;
+            Type("ProfileSsidTextBox", ssid);
+            Type("ProfilePassphraseTextBox", "secret");
+            Get<ComboBox>("SecurityCombo").SelectedIndex = security;
             Next();
             WaitFor("DeviceSelectionPage");
         }
@@ -167,7 +167,7 @@ namespace DraveFen.WifiWizard.Tests
 
         internal void Check(int device)
         {
-            ((CheckBox)Get<Panel>("OptionsScrollPanel").Controls[device]).Checked = true;
+            ((CheckBox)Get<Panel>("DeviceScrollPanel").Controls[device]).Checked = true;
         }
 
         public void Dispose()

@@ -24,7 +24,7 @@ namespace DraveFen.WifiWizard
 
         private void ClearStatus()
         {
-            ConnectionTypeLabel.Text = "";
+            DeviceStatusLabel.Text = "";
         }
 
         private void ClearHint()
@@ -67,8 +67,8 @@ namespace DraveFen.WifiWizard
 
         private void ShowSerialStatusFallback()
         {
-            // The localized text contains a placeholder token that is swapped for LocalizedBanner.
-            ConnectionTypeLabel.Text = LocalStrings.GetString(StringTable.fr(3273)).Replace(StringTable.fr(2365), LocalizedBanner);
+            // The localized text contains a placeholder token that is swapped for WifiDeviceText.
+            DeviceStatusLabel.Text = LocalStrings.GetString(StringTable.fr(3273)).Replace(StringTable.fr(2365), WifiDeviceText);
         }
 
         private void ShowHint()
@@ -78,7 +78,7 @@ namespace DraveFen.WifiWizard
 
         private void ShowSerialStatus()
         {
-            ConnectionTypeLabel.Text = LocalStrings.GetString(StringTable.fr(3273)).Replace(StringTable.fr(2365), LocalizedBanner);
+            DeviceStatusLabel.Text = LocalStrings.GetString(StringTable.fr(3273)).Replace(StringTable.fr(2365), WifiDeviceText);
         }
 
         private void HideLoadingOverlay()

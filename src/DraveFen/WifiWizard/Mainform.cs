@@ -88,9 +88,9 @@ namespace DraveFen.WifiWizard
 
 		private RadScrollablePanel ScanScrollPanel;
 
-		private Label ConnectionTypeLabel;
+		private Label DeviceStatusLabel;
 
-		private ComboBox ConnectionTypeCombo;
+		private ComboBox SecurityCombo;
 
 		private Label PasswordLabel;
 
@@ -134,11 +134,11 @@ namespace DraveFen.WifiWizard
 
 		private RadTextBoxControl LogPathTextBox;
 
-		private ComboBox AdapterCombo;
+		private ComboBox BandCombo;
 
-		private Label AdapterLabel;
+		private Label BandLabel;
 
-		private Label ChannelLabel;
+		private Label EapIdentityLabel;
 
 		private RadTextBoxControl NewSsidTextBox;
 
@@ -154,13 +154,13 @@ namespace DraveFen.WifiWizard
 
 		private PictureBox LoadingPicture;
 
-		private Label CountryLabel;
+		private Label EapMethodLabel;
 
-		private ComboBox CountryCombo;
+		private ComboBox EapMethodCombo;
 
 		private Label RegionLabel;
 
-		private RadScrollablePanel OptionsScrollPanel;
+		private RadScrollablePanel DeviceScrollPanel;
 
 		private PictureBox StatusIconPictureBox;
 
@@ -168,15 +168,15 @@ namespace DraveFen.WifiWizard
 
 		private RadCheckBox EnableLoggingCheck;
 
-		private RadRadioButton SilentModeRadio;
+		private RadRadioButton DfFormatRadio;
 
 		private Panel OptionsPanel;
 
 		private WizardPage ManualConfigPage;
 
-		private Label ManualSsidLabel;
+		private Label SsidLabel;
 
-		private Label ManualKeyLabel;
+		private Label SecurityLabel;
 
 		private Label ManualHintLabel;
 
@@ -184,15 +184,15 @@ namespace DraveFen.WifiWizard
 
 		private RadRadioButton WepRadio;
 
-		private RadTextBoxControl NameTextBox;
+		private RadTextBoxControl PortTextBox;
 
-		private Label NameHintLabel;
+		private Label PortLabel;
 
 		private Label KeyHintLabel;
 
 		private RadTextBoxControl KeyTextBox;
 
-		private Label KeyConfirmLabel;
+		private Label NewSsidConfirmLabel;
 
 		private Label ValidationLabel;
 
@@ -206,15 +206,15 @@ namespace DraveFen.WifiWizard
 
 		private LinkLabel HelpLinkLabel;
 
-		private Button RetryButton;
+		private Button AddProfileButton;
 
 		private Label ConnectStatusLabel;
 
 		private Label ConnectHintLabel;
 
-		private RadTextBoxControl DeviceNameTextBox;
+		private RadTextBoxControl ProfilePassphraseTextBox;
 
-		private RadTextBoxControl DeviceIdTextBox;
+		private RadTextBoxControl ProfileSsidTextBox;
 
 		private RadScrollablePanel ReportScrollPanel;
 
@@ -276,19 +276,19 @@ namespace DraveFen.WifiWizard
 
 		private Label ScanStatusLabel;
 
-		private RadTextBoxControl ProfileNameTextBox;
+		private RadTextBoxControl EapIdentityTextBox;
 
 		private PictureBox ProfileIconPictureBox;
 
-		private Label ChannelWarningLabel;
+		private Label EapIdentityWarningLabel;
 
-		private Label SignalWarningLabel;
+		private Label EapMethodWarningLabel;
 
 		private PictureBox HintIconPictureBox;
 
 		private Label SkipNoticeLabel;
 
-		private RadRadioButton CreateNewRadio;
+		private RadRadioButton MetricFormatRadio;
 
 		private LinkLabel TermsLinkLabel;
 
@@ -382,7 +382,7 @@ namespace DraveFen.WifiWizard
 
 		private static bool IsRefreshing;
 
-		private static bool HasAdapters;
+		private static bool HasDirectDevice;
 
 		private static bool IsRetryNeeded;
 
@@ -408,7 +408,7 @@ namespace DraveFen.WifiWizard
 
 		private static string LastStatusText;
 
-		private static string LocalizedTitle;
+		private static string NamePasswordMismatchText;
 
 		private static string LastMessage;
 
@@ -440,11 +440,11 @@ namespace DraveFen.WifiWizard
 
 		private static string[] StatusLines;
 
-		internal static string LocalizedBanner;
+		internal static string WifiDeviceText;
 
-		internal static int ProgressValue;
+		internal static int OwnerLeft;
 
-		internal static int ProgressMax;
+		internal static int OwnerTop;
 
 		internal static StartupMode LaunchMode;
 
@@ -479,7 +479,7 @@ namespace DraveFen.WifiWizard
 
 		internal static List<string> WarningMessages;
 
-		internal static List<string> ErrorMessages;
+		internal static List<string> AcceptedPasswords;
 
 		internal static List<SessionState> ScanResults;
 
@@ -510,7 +510,7 @@ namespace DraveFen.WifiWizard
 			// This array has five status line slots.
 			Mainform.StatusLines = new string[5];
 			Mainform.ScanResults = new List<SessionState>();
-			Mainform.ErrorMessages = new List<string>();
+			Mainform.AcceptedPasswords = new List<string>();
 			Mainform.Instance = this;
 			Mainform.BackButtonText = string.Empty;
 			Mainform.NextButtonText = string.Empty;
@@ -625,23 +625,23 @@ namespace DraveFen.WifiWizard
 			// ResourceManager.GetString returns null for a missing key, which would add a null
 			// item or caption.
 			Mainform.LocalStrings = new ResourceManager("Telerik.WinForms.UI.Localization.wizardMessages", Assembly.GetExecutingAssembly());
-			Mainform.LocalizedBanner = Mainform.LocalStrings.GetString("WifiDevice");
+			Mainform.WifiDeviceText = Mainform.LocalStrings.GetString("WifiDevice");
 			// The order in which items are added fixes their indices in the combo.
-			this.ConnectionTypeCombo.Items.Clear();
-			this.ConnectionTypeCombo.Items.Add(Mainform.LocalStrings.GetString("None"));
-			this.ConnectionTypeCombo.Items.Add(Mainform.LocalStrings.GetString("Open"));
-			this.ConnectionTypeCombo.Items.Add(Mainform.LocalStrings.GetString("WEP"));
-			this.ConnectionTypeCombo.Items.Add(Mainform.LocalStrings.GetString("Enterprise"));
-			this.AdapterCombo.Items.Clear();
-			this.AdapterCombo.Items.Add("2.4 GHz " + Mainform.LocalStrings.GetString("TestWifiChannel"));
-			this.AdapterCombo.Items.Add("5 GHz " + Mainform.LocalStrings.GetString("TestWifiChannel"));
-			this.AdapterCombo.Items.Add("5 GHz " + Mainform.LocalStrings.GetString("TestUWifiChannel"));
-			Mainform.LocalizedTitle = Mainform.LocalStrings.GetString("NamePasswordMismatch");
+			this.SecurityCombo.Items.Clear();
+			this.SecurityCombo.Items.Add(Mainform.LocalStrings.GetString("None"));
+			this.SecurityCombo.Items.Add(Mainform.LocalStrings.GetString("Open"));
+			this.SecurityCombo.Items.Add(Mainform.LocalStrings.GetString("WEP"));
+			this.SecurityCombo.Items.Add(Mainform.LocalStrings.GetString("Enterprise"));
+			this.BandCombo.Items.Clear();
+			this.BandCombo.Items.Add("2.4 GHz " + Mainform.LocalStrings.GetString("TestWifiChannel"));
+			this.BandCombo.Items.Add("5 GHz " + Mainform.LocalStrings.GetString("TestWifiChannel"));
+			this.BandCombo.Items.Add("5 GHz " + Mainform.LocalStrings.GetString("TestUWifiChannel"));
+			Mainform.NamePasswordMismatchText = Mainform.LocalStrings.GetString("NamePasswordMismatch");
 			if (NetworkHelper.IsOnWifi())
 			{
 				Mainform.IsAutomatic = true;
 			}
-			this.SilentModeRadio.Visible = Mainform.IsAutomatic;
+			this.DfFormatRadio.Visible = Mainform.IsAutomatic;
 			this.Tooltips = new ToolTip();
 			// The wizard's own Back and Next captions are saved before they are overwritten below,
 			// so later pages can restore them.
@@ -663,16 +663,16 @@ namespace DraveFen.WifiWizard
 			this.SetToolTips();
 			if (Mainform.IsAutomatic)
 			{
-				this.SilentModeRadio.CheckState = CheckState.Checked;
+				this.DfFormatRadio.CheckState = CheckState.Checked;
 			}
 			this.Wizard.HelpButton.Click += new EventHandler(this.OpenHelpLink);
 			if (Mainform.PresetSsid.Length > 0)
 			{
-				this.DeviceIdTextBox.Text = Mainform.PresetSsid;
+				this.ProfileSsidTextBox.Text = Mainform.PresetSsid;
 			}
 			if (Mainform.PresetPassphrase.Length > 0)
 			{
-				this.DeviceNameTextBox.Text = Mainform.PresetPassphrase;
+				this.ProfilePassphraseTextBox.Text = Mainform.PresetPassphrase;
 			}
 			if (Mainform.LaunchMode == StartupMode.WIFI_DF_FormatDevice)
 			{
@@ -685,12 +685,12 @@ namespace DraveFen.WifiWizard
 		private void SetToolTips()
 		{
 			this.Tooltips.SetToolTip(this.UseExistingRadio, Mainform.LocalStrings.GetString("HelpWifiDone").Replace("\r\n", Environment.NewLine));
-			this.Tooltips.SetToolTip(this.CountryCombo, Mainform.LocalStrings.GetString("HelpWifiDevice"));
-			this.Tooltips.SetToolTip(this.SignalWarningLabel, Mainform.LocalStrings.GetString("HelpWifiEapMethod"));
-			this.Tooltips.SetToolTip(this.ChannelWarningLabel, Mainform.LocalStrings.GetString("HelpWifiEapMethod"));
+			this.Tooltips.SetToolTip(this.EapMethodCombo, Mainform.LocalStrings.GetString("HelpWifiDevice"));
+			this.Tooltips.SetToolTip(this.EapMethodWarningLabel, Mainform.LocalStrings.GetString("HelpWifiEapMethod"));
+			this.Tooltips.SetToolTip(this.EapIdentityWarningLabel, Mainform.LocalStrings.GetString("HelpWifiEapMethod"));
 			this.Tooltips.SetToolTip(this.HintIconPictureBox, Mainform.LocalStrings.GetString("HelpWifiClickToEdit"));
-			this.Tooltips.SetToolTip(this.SilentModeRadio, Mainform.LocalStrings.GetString("HelpWifiDfFormat").Replace("\r\n", Environment.NewLine));
-			this.Tooltips.SetToolTip(this.CreateNewRadio, Mainform.LocalStrings.GetString("HelpWifiMetricFirst").Replace("\r\n", Environment.NewLine));
+			this.Tooltips.SetToolTip(this.DfFormatRadio, Mainform.LocalStrings.GetString("HelpWifiDfFormat").Replace("\r\n", Environment.NewLine));
+			this.Tooltips.SetToolTip(this.MetricFormatRadio, Mainform.LocalStrings.GetString("HelpWifiMetricFirst").Replace("\r\n", Environment.NewLine));
 		}
 
 		private void HandleCancelClick(object sender, EventArgs e)
@@ -757,7 +757,7 @@ namespace DraveFen.WifiWizard
 				{
 					Mainform.CurrentMode = AppLinks.WizardMode.WIFI_Initialize;
 				}
-				else if (this.CreateNewRadio.CheckState == CheckState.Checked)
+				else if (this.MetricFormatRadio.CheckState == CheckState.Checked)
 				{
 					Mainform.CurrentMode = AppLinks.WizardMode.WIFI_FormatMetric;
 				}
@@ -839,21 +839,21 @@ namespace DraveFen.WifiWizard
 					{
 						if (ext == 1)
 						{
-							this.Tooltips.SetToolTip(this.ChannelWarningLabel, Mainform.LocalStrings.GetString("WifiEapTooShort"));
-							this.Tooltips.SetToolTip(this.SignalWarningLabel, Mainform.LocalStrings.GetString("WifiEapTooShort"));
+							this.Tooltips.SetToolTip(this.EapIdentityWarningLabel, Mainform.LocalStrings.GetString("WifiEapTooShort"));
+							this.Tooltips.SetToolTip(this.EapMethodWarningLabel, Mainform.LocalStrings.GetString("WifiEapTooShort"));
 						}
 						else
 						{
-							this.Tooltips.SetToolTip(this.ChannelWarningLabel, Mainform.LocalStrings.GetString("FieldRequired"));
-							this.Tooltips.SetToolTip(this.SignalWarningLabel, Mainform.LocalStrings.GetString("FieldRequired"));
+							this.Tooltips.SetToolTip(this.EapIdentityWarningLabel, Mainform.LocalStrings.GetString("FieldRequired"));
+							this.Tooltips.SetToolTip(this.EapMethodWarningLabel, Mainform.LocalStrings.GetString("FieldRequired"));
 						}
-						this.ChannelWarningLabel.Visible = true;
-						this.SignalWarningLabel.Visible = true;
+						this.EapIdentityWarningLabel.Visible = true;
+						this.EapMethodWarningLabel.Visible = true;
 						e.Cancel = true;
 						return;
 					}
-					this.Tooltips.SetToolTip(this.ChannelWarningLabel, string.Empty);
-					this.Tooltips.SetToolTip(this.SignalWarningLabel, string.Empty);
+					this.Tooltips.SetToolTip(this.EapIdentityWarningLabel, string.Empty);
+					this.Tooltips.SetToolTip(this.EapMethodWarningLabel, string.Empty);
 					// Every mode except WIFI_Unencrypted is routed to ApplyPage here and the
 					// default step is cancelled. WIFI_Unencrypted falls through to the wizard's
 					// default next page.
@@ -861,8 +861,8 @@ namespace DraveFen.WifiWizard
 					{
 						if (ext != 0)
 						{
-							this.SignalWarningLabel.Visible = (this.CountryCombo.Text.Length < 2);
-							this.ChannelWarningLabel.Visible = (this.ProfileNameTextBox.Text.Length < 5);
+							this.EapMethodWarningLabel.Visible = (this.EapMethodCombo.Text.Length < 2);
+							this.EapIdentityWarningLabel.Visible = (this.EapIdentityTextBox.Text.Length < 5);
 							base.Cursor = Cursors.Default;
 						}
 						else
@@ -882,19 +882,19 @@ namespace DraveFen.WifiWizard
 				{
 					base.Cursor = Cursors.WaitCursor;
 					this.EncodeConfig();
-					Mainform.HasAdapters = false;
+					Mainform.HasDirectDevice = false;
 					ScannedType[] array = Mainform.InterfaceTypes;
-					// HasAdapters becomes true if any non-null entry has IsInterface false. An
+					// HasDirectDevice becomes true if any non-null entry has IsInterface false. An
 					// empty array leaves it false.
 					for (int i = 0; i < array.Length; i++)
 					{
 						ScannedType scanned = array[i];
 						if (scanned != null && !scanned.IsInterface)
 						{
-							Mainform.HasAdapters = true;
+							Mainform.HasDirectDevice = true;
 						}
 					}
-					if (Mainform.HasAdapters)
+					if (Mainform.HasDirectDevice)
 					{
 						this.Wizard.SelectedPage = this.ApplyPage;
 						e.Cancel = true;
@@ -909,25 +909,25 @@ namespace DraveFen.WifiWizard
 				}
 				else if (this.Wizard.SelectedPage == this.ManualConfigPage)
 				{
-					Mainform.HasAdapters = false;
+					Mainform.HasDirectDevice = false;
 					ScannedType[] array = Mainform.InterfaceTypes;
 					for (int i = 0; i < array.Length; i++)
 					{
 						ScannedType scanned = array[i];
 						if (scanned != null && !scanned.IsInterface)
 						{
-							Mainform.HasAdapters = true;
+							Mainform.HasDirectDevice = true;
 						}
 					}
-					if (this.IsBadNumber(this.NameTextBox, 65535, true))
+					if (this.IsBadNumber(this.PortTextBox, 65535, true))
 					{
 						e.Cancel = true;
-						this.NameTextBox.Text = "8099";
+						this.PortTextBox.Text = "8099";
 						return;
 					}
 					// AddPortConfig receives the flag computed just above, so the loop has to run first.
-					this.AddPortConfig(Mainform.HasAdapters);
-					if (Mainform.CurrentMode == AppLinks.WizardMode.WIFI_DF_FormatDevice && Mainform.HasAdapters)
+					this.AddPortConfig(Mainform.HasDirectDevice);
+					if (Mainform.CurrentMode == AppLinks.WizardMode.WIFI_DF_FormatDevice && Mainform.HasDirectDevice)
 					{
 						this.Wizard.SelectedPage = this.ApplyPage;
 						e.Cancel = true;
@@ -1139,7 +1139,7 @@ namespace DraveFen.WifiWizard
 					this.Wizard.NextButton.Visibility = ElementVisibility.Visible;
 					// SSID and passphrase given on the command line land in these boxes (see
 					// HandleShown). When both are present, HandleAddProfileClick runs as if it had been clicked.
-					if (this.DeviceIdTextBox.Text.Length > 0 && this.DeviceNameTextBox.Text.Length > 0 && !Mainform.IsAutomatic)
+					if (this.ProfileSsidTextBox.Text.Length > 0 && this.ProfilePassphraseTextBox.Text.Length > 0 && !Mainform.IsAutomatic)
 					{
 						this.HandleAddProfileClick(null, null);
 					}
@@ -1245,42 +1245,42 @@ namespace DraveFen.WifiWizard
 			this.VersionInfoLabel = new Label();
 			this.ErrorLabel = new Label();
 			this.UseExistingRadio = new RadRadioButton();
-			this.CreateNewRadio = new RadRadioButton();
-			this.SilentModeRadio = new RadRadioButton();
-			this.ManualSsidLabel = new Label();
-			this.DeviceIdTextBox = new RadTextBoxControl();
+			this.MetricFormatRadio = new RadRadioButton();
+			this.DfFormatRadio = new RadRadioButton();
+			this.SsidLabel = new Label();
+			this.ProfileSsidTextBox = new RadTextBoxControl();
 			this.PassphraseLabel = new Label();
-			this.DeviceNameTextBox = new RadTextBoxControl();
-			this.ManualKeyLabel = new Label();
-			this.ConnectionTypeCombo = new ComboBox();
-			this.RetryButton = new Button();
+			this.ProfilePassphraseTextBox = new RadTextBoxControl();
+			this.SecurityLabel = new Label();
+			this.SecurityCombo = new ComboBox();
+			this.AddProfileButton = new Button();
 			this.PassphraseMismatchLabel = new Label();
 			this.PresetLabel = new Label();
 			this.PresetCombo = new ComboBox();
 			this.PresetNameLabel = new Label();
-			this.OptionsScrollPanel = new RadScrollablePanel();
+			this.DeviceScrollPanel = new RadScrollablePanel();
 			this.AutoStartCheck = new RadCheckBox();
 			this.ManualStartCheck = new RadCheckBox();
-			this.ConnectionTypeLabel = new Label();
+			this.DeviceStatusLabel = new Label();
 			this.SkipNoticeLabel = new Label();
 			this.ScanFilterTextBox = new RadTextBoxControl();
 			this.HintIconPictureBox = new PictureBox();
 			this.ScanScrollPanel = new RadScrollablePanel();
 			this.ScanStatusLabel = new Label();
 			this.HintLabel = new Label();
-			this.AdapterLabel = new Label();
-			this.AdapterCombo = new ComboBox();
-			this.CountryLabel = new Label();
-			this.CountryCombo = new ComboBox();
-			this.SignalWarningLabel = new Label();
-			this.ChannelLabel = new Label();
-			this.ProfileNameTextBox = new RadTextBoxControl();
-			this.ChannelWarningLabel = new Label();
-			this.NameHintLabel = new Label();
-			this.NameTextBox = new RadTextBoxControl();
+			this.BandLabel = new Label();
+			this.BandCombo = new ComboBox();
+			this.EapMethodLabel = new Label();
+			this.EapMethodCombo = new ComboBox();
+			this.EapMethodWarningLabel = new Label();
+			this.EapIdentityLabel = new Label();
+			this.EapIdentityTextBox = new RadTextBoxControl();
+			this.EapIdentityWarningLabel = new Label();
+			this.PortLabel = new Label();
+			this.PortTextBox = new RadTextBoxControl();
 			this.NewSsidLabel = new Label();
 			this.NewSsidTextBox = new RadTextBoxControl();
-			this.KeyConfirmLabel = new Label();
+			this.NewSsidConfirmLabel = new Label();
 			this.NewSsidConfirmTextBox = new RadTextBoxControl();
 			this.SsidMismatchLabel = new Label();
 			this.ValidationLabel = new Label();
@@ -1337,8 +1337,8 @@ namespace DraveFen.WifiWizard
 			// ModeSelectionPage
 			//
 			this.ModeSelectionPage.ContentArea.Controls.Add(this.UseExistingRadio);
-			this.ModeSelectionPage.ContentArea.Controls.Add(this.CreateNewRadio);
-			this.ModeSelectionPage.ContentArea.Controls.Add(this.SilentModeRadio);
+			this.ModeSelectionPage.ContentArea.Controls.Add(this.MetricFormatRadio);
+			this.ModeSelectionPage.ContentArea.Controls.Add(this.DfFormatRadio);
 			this.ModeSelectionPage.Title = "Choose what to write";
 			//
 			// UseExistingRadio
@@ -1349,44 +1349,44 @@ namespace DraveFen.WifiWizard
 			this.UseExistingRadio.Name = "UseExistingRadio";
 			this.UseExistingRadio.Text = "WiFi configuration";
 			//
-			// CreateNewRadio
+			// MetricFormatRadio
 			//
-			this.CreateNewRadio.AutoSize = true;
-			this.CreateNewRadio.Location = new Point(30, 60);
-			this.CreateNewRadio.Name = "CreateNewRadio";
-			this.CreateNewRadio.Text = "Metric format";
+			this.MetricFormatRadio.AutoSize = true;
+			this.MetricFormatRadio.Location = new Point(30, 60);
+			this.MetricFormatRadio.Name = "MetricFormatRadio";
+			this.MetricFormatRadio.Text = "Metric format";
 			//
-			// SilentModeRadio
+			// DfFormatRadio
 			//
-			this.SilentModeRadio.AutoSize = true;
-			this.SilentModeRadio.Location = new Point(30, 90);
-			this.SilentModeRadio.Name = "SilentModeRadio";
-			this.SilentModeRadio.Text = "DF format";
+			this.DfFormatRadio.AutoSize = true;
+			this.DfFormatRadio.Location = new Point(30, 90);
+			this.DfFormatRadio.Name = "DfFormatRadio";
+			this.DfFormatRadio.Text = "DF format";
 			//
 			// ConnectPage
 			//
-			this.ConnectPage.ContentArea.Controls.Add(this.ManualSsidLabel);
-			this.ConnectPage.ContentArea.Controls.Add(this.DeviceIdTextBox);
+			this.ConnectPage.ContentArea.Controls.Add(this.SsidLabel);
+			this.ConnectPage.ContentArea.Controls.Add(this.ProfileSsidTextBox);
 			this.ConnectPage.ContentArea.Controls.Add(this.PassphraseLabel);
-			this.ConnectPage.ContentArea.Controls.Add(this.DeviceNameTextBox);
-			this.ConnectPage.ContentArea.Controls.Add(this.ManualKeyLabel);
-			this.ConnectPage.ContentArea.Controls.Add(this.ConnectionTypeCombo);
-			this.ConnectPage.ContentArea.Controls.Add(this.RetryButton);
+			this.ConnectPage.ContentArea.Controls.Add(this.ProfilePassphraseTextBox);
+			this.ConnectPage.ContentArea.Controls.Add(this.SecurityLabel);
+			this.ConnectPage.ContentArea.Controls.Add(this.SecurityCombo);
+			this.ConnectPage.ContentArea.Controls.Add(this.AddProfileButton);
 			this.ConnectPage.ContentArea.Controls.Add(this.PassphraseMismatchLabel);
 			this.ConnectPage.Title = "WiFi network";
 			//
-			// ManualSsidLabel
+			// SsidLabel
 			//
-			this.ManualSsidLabel.AutoSize = true;
-			this.ManualSsidLabel.Location = new Point(30, 30);
-			this.ManualSsidLabel.Name = "ManualSsidLabel";
-			this.ManualSsidLabel.Text = "SSID";
+			this.SsidLabel.AutoSize = true;
+			this.SsidLabel.Location = new Point(30, 30);
+			this.SsidLabel.Name = "SsidLabel";
+			this.SsidLabel.Text = "SSID";
 			//
-			// DeviceIdTextBox
+			// ProfileSsidTextBox
 			//
-			this.DeviceIdTextBox.Location = new Point(170, 27);
-			this.DeviceIdTextBox.Name = "DeviceIdTextBox";
-			this.DeviceIdTextBox.Size = new Size(300, 20);
+			this.ProfileSsidTextBox.Location = new Point(170, 27);
+			this.ProfileSsidTextBox.Name = "ProfileSsidTextBox";
+			this.ProfileSsidTextBox.Size = new Size(300, 20);
 			//
 			// PassphraseLabel
 			//
@@ -1395,33 +1395,33 @@ namespace DraveFen.WifiWizard
 			this.PassphraseLabel.Name = "PassphraseLabel";
 			this.PassphraseLabel.Text = "Passphrase";
 			//
-			// DeviceNameTextBox
+			// ProfilePassphraseTextBox
 			//
-			this.DeviceNameTextBox.Location = new Point(170, 62);
-			this.DeviceNameTextBox.Name = "DeviceNameTextBox";
-			this.DeviceNameTextBox.Size = new Size(300, 20);
+			this.ProfilePassphraseTextBox.Location = new Point(170, 62);
+			this.ProfilePassphraseTextBox.Name = "ProfilePassphraseTextBox";
+			this.ProfilePassphraseTextBox.Size = new Size(300, 20);
 			//
-			// ManualKeyLabel
+			// SecurityLabel
 			//
-			this.ManualKeyLabel.AutoSize = true;
-			this.ManualKeyLabel.Location = new Point(30, 100);
-			this.ManualKeyLabel.Name = "ManualKeyLabel";
-			this.ManualKeyLabel.Text = "Security";
+			this.SecurityLabel.AutoSize = true;
+			this.SecurityLabel.Location = new Point(30, 100);
+			this.SecurityLabel.Name = "SecurityLabel";
+			this.SecurityLabel.Text = "Security";
 			//
-			// ConnectionTypeCombo
+			// SecurityCombo
 			//
-			this.ConnectionTypeCombo.DropDownStyle = ComboBoxStyle.DropDownList;
-			this.ConnectionTypeCombo.Location = new Point(170, 97);
-			this.ConnectionTypeCombo.Name = "ConnectionTypeCombo";
-			this.ConnectionTypeCombo.Size = new Size(300, 21);
+			this.SecurityCombo.DropDownStyle = ComboBoxStyle.DropDownList;
+			this.SecurityCombo.Location = new Point(170, 97);
+			this.SecurityCombo.Name = "SecurityCombo";
+			this.SecurityCombo.Size = new Size(300, 21);
 			//
-			// RetryButton
+			// AddProfileButton
 			//
-			this.RetryButton.AutoSize = true;
-			this.RetryButton.Location = new Point(170, 135);
-			this.RetryButton.Name = "RetryButton";
-			this.RetryButton.Text = "Add profile";
-			this.RetryButton.Click += new EventHandler(this.HandleAddProfileClick);
+			this.AddProfileButton.AutoSize = true;
+			this.AddProfileButton.Location = new Point(170, 135);
+			this.AddProfileButton.Name = "AddProfileButton";
+			this.AddProfileButton.Text = "Add profile";
+			this.AddProfileButton.Click += new EventHandler(this.HandleAddProfileClick);
 			//
 			// PassphraseMismatchLabel
 			//
@@ -1460,19 +1460,19 @@ namespace DraveFen.WifiWizard
 			//
 			// DeviceSelectionPage
 			//
-			this.DeviceSelectionPage.ContentArea.Controls.Add(this.OptionsScrollPanel);
+			this.DeviceSelectionPage.ContentArea.Controls.Add(this.DeviceScrollPanel);
 			this.DeviceSelectionPage.ContentArea.Controls.Add(this.AutoStartCheck);
 			this.DeviceSelectionPage.ContentArea.Controls.Add(this.ManualStartCheck);
-			this.DeviceSelectionPage.ContentArea.Controls.Add(this.ConnectionTypeLabel);
+			this.DeviceSelectionPage.ContentArea.Controls.Add(this.DeviceStatusLabel);
 			this.DeviceSelectionPage.ContentArea.Controls.Add(this.SkipNoticeLabel);
 			this.DeviceSelectionPage.Title = "Devices";
 			//
-			// OptionsScrollPanel
+			// DeviceScrollPanel
 			//
-			this.OptionsScrollPanel.BorderStyle = BorderStyle.FixedSingle;
-			this.OptionsScrollPanel.Location = new Point(30, 20);
-			this.OptionsScrollPanel.Name = "OptionsScrollPanel";
-			this.OptionsScrollPanel.Size = new Size(480, 160);
+			this.DeviceScrollPanel.BorderStyle = BorderStyle.FixedSingle;
+			this.DeviceScrollPanel.Location = new Point(30, 20);
+			this.DeviceScrollPanel.Name = "DeviceScrollPanel";
+			this.DeviceScrollPanel.Size = new Size(480, 160);
 			//
 			// AutoStartCheck
 			//
@@ -1488,11 +1488,11 @@ namespace DraveFen.WifiWizard
 			this.ManualStartCheck.Name = "ManualStartCheck";
 			this.ManualStartCheck.Text = "Manual start";
 			//
-			// ConnectionTypeLabel
+			// DeviceStatusLabel
 			//
-			this.ConnectionTypeLabel.AutoSize = true;
-			this.ConnectionTypeLabel.Location = new Point(30, 230);
-			this.ConnectionTypeLabel.Name = "ConnectionTypeLabel";
+			this.DeviceStatusLabel.AutoSize = true;
+			this.DeviceStatusLabel.Location = new Point(30, 230);
+			this.DeviceStatusLabel.Name = "DeviceStatusLabel";
 			//
 			// SkipNoticeLabel
 			//
@@ -1508,14 +1508,14 @@ namespace DraveFen.WifiWizard
 			this.ConfirmPage.ContentArea.Controls.Add(this.ScanScrollPanel);
 			this.ConfirmPage.ContentArea.Controls.Add(this.ScanStatusLabel);
 			this.ConfirmPage.ContentArea.Controls.Add(this.HintLabel);
-			this.ConfirmPage.ContentArea.Controls.Add(this.AdapterLabel);
-			this.ConfirmPage.ContentArea.Controls.Add(this.AdapterCombo);
-			this.ConfirmPage.ContentArea.Controls.Add(this.CountryLabel);
-			this.ConfirmPage.ContentArea.Controls.Add(this.CountryCombo);
-			this.ConfirmPage.ContentArea.Controls.Add(this.SignalWarningLabel);
-			this.ConfirmPage.ContentArea.Controls.Add(this.ChannelLabel);
-			this.ConfirmPage.ContentArea.Controls.Add(this.ProfileNameTextBox);
-			this.ConfirmPage.ContentArea.Controls.Add(this.ChannelWarningLabel);
+			this.ConfirmPage.ContentArea.Controls.Add(this.BandLabel);
+			this.ConfirmPage.ContentArea.Controls.Add(this.BandCombo);
+			this.ConfirmPage.ContentArea.Controls.Add(this.EapMethodLabel);
+			this.ConfirmPage.ContentArea.Controls.Add(this.EapMethodCombo);
+			this.ConfirmPage.ContentArea.Controls.Add(this.EapMethodWarningLabel);
+			this.ConfirmPage.ContentArea.Controls.Add(this.EapIdentityLabel);
+			this.ConfirmPage.ContentArea.Controls.Add(this.EapIdentityTextBox);
+			this.ConfirmPage.ContentArea.Controls.Add(this.EapIdentityWarningLabel);
 			this.ConfirmPage.Title = "Networks in range";
 			//
 			// ScanFilterTextBox
@@ -1554,62 +1554,62 @@ namespace DraveFen.WifiWizard
 			this.HintLabel.Location = new Point(30, 200);
 			this.HintLabel.Name = "HintLabel";
 			//
-			// AdapterLabel
+			// BandLabel
 			//
-			this.AdapterLabel.AutoSize = true;
-			this.AdapterLabel.Location = new Point(30, 230);
-			this.AdapterLabel.Name = "AdapterLabel";
-			this.AdapterLabel.Text = "Band";
+			this.BandLabel.AutoSize = true;
+			this.BandLabel.Location = new Point(30, 230);
+			this.BandLabel.Name = "BandLabel";
+			this.BandLabel.Text = "Band";
 			//
-			// AdapterCombo
+			// BandCombo
 			//
-			this.AdapterCombo.DropDownStyle = ComboBoxStyle.DropDownList;
-			this.AdapterCombo.Location = new Point(170, 227);
-			this.AdapterCombo.Name = "AdapterCombo";
-			this.AdapterCombo.Size = new Size(200, 21);
+			this.BandCombo.DropDownStyle = ComboBoxStyle.DropDownList;
+			this.BandCombo.Location = new Point(170, 227);
+			this.BandCombo.Name = "BandCombo";
+			this.BandCombo.Size = new Size(200, 21);
 			//
-			// CountryLabel
+			// EapMethodLabel
 			//
-			this.CountryLabel.AutoSize = true;
-			this.CountryLabel.Location = new Point(30, 262);
-			this.CountryLabel.Name = "CountryLabel";
-			this.CountryLabel.Text = "EAP method";
+			this.EapMethodLabel.AutoSize = true;
+			this.EapMethodLabel.Location = new Point(30, 262);
+			this.EapMethodLabel.Name = "EapMethodLabel";
+			this.EapMethodLabel.Text = "EAP method";
 			//
-			// CountryCombo
+			// EapMethodCombo
 			//
-			this.CountryCombo.Location = new Point(170, 259);
-			this.CountryCombo.Name = "CountryCombo";
-			this.CountryCombo.Size = new Size(200, 21);
-			this.CountryCombo.Items.AddRange(new object[] { "PEAP", "TTLS", "TLS" });
+			this.EapMethodCombo.Location = new Point(170, 259);
+			this.EapMethodCombo.Name = "EapMethodCombo";
+			this.EapMethodCombo.Size = new Size(200, 21);
+			this.EapMethodCombo.Items.AddRange(new object[] { "PEAP", "TTLS", "TLS" });
 			//
-			// SignalWarningLabel
+			// EapMethodWarningLabel
 			//
-			this.SignalWarningLabel.AutoSize = true;
-			this.SignalWarningLabel.ForeColor = Color.Red;
-			this.SignalWarningLabel.Location = new Point(380, 262);
-			this.SignalWarningLabel.Name = "SignalWarningLabel";
-			this.SignalWarningLabel.Text = "!";
+			this.EapMethodWarningLabel.AutoSize = true;
+			this.EapMethodWarningLabel.ForeColor = Color.Red;
+			this.EapMethodWarningLabel.Location = new Point(380, 262);
+			this.EapMethodWarningLabel.Name = "EapMethodWarningLabel";
+			this.EapMethodWarningLabel.Text = "!";
 			//
-			// ChannelLabel
+			// EapIdentityLabel
 			//
-			this.ChannelLabel.AutoSize = true;
-			this.ChannelLabel.Location = new Point(30, 294);
-			this.ChannelLabel.Name = "ChannelLabel";
-			this.ChannelLabel.Text = "Identity";
+			this.EapIdentityLabel.AutoSize = true;
+			this.EapIdentityLabel.Location = new Point(30, 294);
+			this.EapIdentityLabel.Name = "EapIdentityLabel";
+			this.EapIdentityLabel.Text = "Identity";
 			//
-			// ProfileNameTextBox
+			// EapIdentityTextBox
 			//
-			this.ProfileNameTextBox.Location = new Point(170, 291);
-			this.ProfileNameTextBox.Name = "ProfileNameTextBox";
-			this.ProfileNameTextBox.Size = new Size(200, 20);
+			this.EapIdentityTextBox.Location = new Point(170, 291);
+			this.EapIdentityTextBox.Name = "EapIdentityTextBox";
+			this.EapIdentityTextBox.Size = new Size(200, 20);
 			//
-			// ChannelWarningLabel
+			// EapIdentityWarningLabel
 			//
-			this.ChannelWarningLabel.AutoSize = true;
-			this.ChannelWarningLabel.ForeColor = Color.Red;
-			this.ChannelWarningLabel.Location = new Point(380, 294);
-			this.ChannelWarningLabel.Name = "ChannelWarningLabel";
-			this.ChannelWarningLabel.Text = "!";
+			this.EapIdentityWarningLabel.AutoSize = true;
+			this.EapIdentityWarningLabel.ForeColor = Color.Red;
+			this.EapIdentityWarningLabel.Location = new Point(380, 294);
+			this.EapIdentityWarningLabel.Name = "EapIdentityWarningLabel";
+			this.EapIdentityWarningLabel.Text = "!";
 			//
 			// ScanProgressPage
 			//
@@ -1621,29 +1621,29 @@ namespace DraveFen.WifiWizard
 			//
 			// ManualConfigPage
 			//
-			this.ManualConfigPage.ContentArea.Controls.Add(this.NameHintLabel);
-			this.ManualConfigPage.ContentArea.Controls.Add(this.NameTextBox);
+			this.ManualConfigPage.ContentArea.Controls.Add(this.PortLabel);
+			this.ManualConfigPage.ContentArea.Controls.Add(this.PortTextBox);
 			this.ManualConfigPage.Title = "Service port";
 			//
-			// NameHintLabel
+			// PortLabel
 			//
-			this.NameHintLabel.AutoSize = true;
-			this.NameHintLabel.Location = new Point(30, 30);
-			this.NameHintLabel.Name = "NameHintLabel";
-			this.NameHintLabel.Text = "Port";
+			this.PortLabel.AutoSize = true;
+			this.PortLabel.Location = new Point(30, 30);
+			this.PortLabel.Name = "PortLabel";
+			this.PortLabel.Text = "Port";
 			//
-			// NameTextBox
+			// PortTextBox
 			//
-			this.NameTextBox.Location = new Point(170, 27);
-			this.NameTextBox.Name = "NameTextBox";
-			this.NameTextBox.Size = new Size(100, 20);
-			this.NameTextBox.Text = "8099";
+			this.PortTextBox.Location = new Point(170, 27);
+			this.PortTextBox.Name = "PortTextBox";
+			this.PortTextBox.Size = new Size(100, 20);
+			this.PortTextBox.Text = "8099";
 			//
 			// CredentialsPage
 			//
 			this.CredentialsPage.ContentArea.Controls.Add(this.NewSsidLabel);
 			this.CredentialsPage.ContentArea.Controls.Add(this.NewSsidTextBox);
-			this.CredentialsPage.ContentArea.Controls.Add(this.KeyConfirmLabel);
+			this.CredentialsPage.ContentArea.Controls.Add(this.NewSsidConfirmLabel);
 			this.CredentialsPage.ContentArea.Controls.Add(this.NewSsidConfirmTextBox);
 			this.CredentialsPage.ContentArea.Controls.Add(this.SsidMismatchLabel);
 			this.CredentialsPage.ContentArea.Controls.Add(this.ValidationLabel);
@@ -1662,12 +1662,12 @@ namespace DraveFen.WifiWizard
 			this.NewSsidTextBox.Name = "NewSsidTextBox";
 			this.NewSsidTextBox.Size = new Size(300, 20);
 			//
-			// KeyConfirmLabel
+			// NewSsidConfirmLabel
 			//
-			this.KeyConfirmLabel.AutoSize = true;
-			this.KeyConfirmLabel.Location = new Point(30, 65);
-			this.KeyConfirmLabel.Name = "KeyConfirmLabel";
-			this.KeyConfirmLabel.Text = "Confirm SSID";
+			this.NewSsidConfirmLabel.AutoSize = true;
+			this.NewSsidConfirmLabel.Location = new Point(30, 65);
+			this.NewSsidConfirmLabel.Name = "NewSsidConfirmLabel";
+			this.NewSsidConfirmLabel.Text = "Confirm SSID";
 			//
 			// NewSsidConfirmTextBox
 			//
@@ -1781,17 +1781,17 @@ namespace DraveFen.WifiWizard
 
 		private void HandleAddProfileClick(object sender, EventArgs e)
 		{
-			if (this.DeviceIdTextBox.Text.Length == 0 || this.DeviceNameTextBox.Text.Length == 0)
+			if (this.ProfileSsidTextBox.Text.Length == 0 || this.ProfilePassphraseTextBox.Text.Length == 0)
 			{
-				this.PassphraseMismatchLabel.Text = Mainform.LocalizedTitle;
+				this.PassphraseMismatchLabel.Text = Mainform.NamePasswordMismatchText;
 				return;
 			}
 			this.PassphraseMismatchLabel.Text = string.Empty;
 			AppLinks.NetworkProfile profile = new AppLinks.NetworkProfile();
-			profile.Name = this.DeviceIdTextBox.Text;
-			profile.Ssid = this.DeviceIdTextBox.Text;
-			profile.Passphrase = this.DeviceNameTextBox.Text;
-			profile.Security = this.ConnectionTypeCombo.SelectedIndex;
+			profile.Name = this.ProfileSsidTextBox.Text;
+			profile.Ssid = this.ProfileSsidTextBox.Text;
+			profile.Passphrase = this.ProfilePassphraseTextBox.Text;
+			profile.Security = this.SecurityCombo.SelectedIndex;
 			List<AppLinks.NetworkProfile> profiles = new List<AppLinks.NetworkProfile>(Mainform.LoadProfiles());
 			int index = profiles.FindIndex(p => p.Name == profile.Name);
 			if (index < 0)
@@ -1808,7 +1808,7 @@ namespace DraveFen.WifiWizard
 
 		private async Task SaveProfilesAsync()
 		{
-			if (this.DeviceIdTextBox.Text.Length > 0 && this.DeviceNameTextBox.Text.Length > 0)
+			if (this.ProfileSsidTextBox.Text.Length > 0 && this.ProfilePassphraseTextBox.Text.Length > 0)
 			{
 				this.HandleAddProfileClick(null, null);
 			}
@@ -1853,16 +1853,16 @@ namespace DraveFen.WifiWizard
 			this.ScanDevices(null);
 			Mainform.ScanCache = null;
 			Mainform.HasDeviceSelected = false;
-			this.OptionsScrollPanel.Controls.Clear();
+			this.DeviceScrollPanel.Controls.Clear();
 			foreach (DraveFenHandle device in Mainform.Devices)
 			{
 				RadCheckBox box = new RadCheckBox();
 				box.AutoSize = true;
-				box.Location = new Point(10, 10 + this.OptionsScrollPanel.Controls.Count * 25);
+				box.Location = new Point(10, 10 + this.DeviceScrollPanel.Controls.Count * 25);
 				box.Tag = device;
 				box.Text = device.Serial + "   " + device.Description;
 				box.CheckedChanged += new EventHandler(this.HandleDeviceChecked);
-				this.OptionsScrollPanel.Controls.Add(box);
+				this.DeviceScrollPanel.Controls.Add(box);
 			}
 			if (Mainform.Devices.Length == 0)
 			{
@@ -1877,7 +1877,7 @@ namespace DraveFen.WifiWizard
 		private List<DraveFenHandle> CheckedDevices()
 		{
 			List<DraveFenHandle> devices = new List<DraveFenHandle>();
-			foreach (RadCheckBox box in this.OptionsScrollPanel.Controls)
+			foreach (RadCheckBox box in this.DeviceScrollPanel.Controls)
 			{
 				if (box.Checked)
 				{
@@ -1894,7 +1894,7 @@ namespace DraveFen.WifiWizard
 
 		private void CheckAllDevices(bool selected)
 		{
-			foreach (RadCheckBox box in this.OptionsScrollPanel.Controls)
+			foreach (RadCheckBox box in this.DeviceScrollPanel.Controls)
 			{
 				box.Checked = selected;
 			}
@@ -1928,8 +1928,8 @@ namespace DraveFen.WifiWizard
 
 		private void HideEapWarnings()
 		{
-			this.ChannelWarningLabel.Visible = false;
-			this.SignalWarningLabel.Visible = false;
+			this.EapIdentityWarningLabel.Visible = false;
+			this.EapMethodWarningLabel.Visible = false;
 		}
 
 		private void ShowNetworks(bool append)
@@ -1957,10 +1957,10 @@ namespace DraveFen.WifiWizard
 		{
 			AppLinks.NetworkProfile profile = this.SelectedProfile();
 			bool enterprise = profile != null && profile.Security == 3;
-			this.CountryLabel.Visible = enterprise;
-			this.CountryCombo.Visible = enterprise;
-			this.ChannelLabel.Visible = enterprise;
-			this.ProfileNameTextBox.Visible = enterprise;
+			this.EapMethodLabel.Visible = enterprise;
+			this.EapMethodCombo.Visible = enterprise;
+			this.EapIdentityLabel.Visible = enterprise;
+			this.EapIdentityTextBox.Visible = enterprise;
 			this.HintIconPictureBox.Visible = Mainform.ScanResults.Count == 0;
 			if (Mainform.ScanResults.Count == 0)
 			{
@@ -1990,15 +1990,15 @@ namespace DraveFen.WifiWizard
 
 		private byte CheckEapFields()
 		{
-			if (!this.CountryCombo.Visible)
+			if (!this.EapMethodCombo.Visible)
 			{
 				return 0;
 			}
-			if (this.CountryCombo.Text.Length == 0 || this.ProfileNameTextBox.Text.Length == 0)
+			if (this.EapMethodCombo.Text.Length == 0 || this.EapIdentityTextBox.Text.Length == 0)
 			{
 				return 2;
 			}
-			if (this.CountryCombo.Text.Length < 2 || this.ProfileNameTextBox.Text.Length < 5)
+			if (this.EapMethodCombo.Text.Length < 2 || this.EapIdentityTextBox.Text.Length < 5)
 			{
 				return 1;
 			}
@@ -2030,12 +2030,12 @@ namespace DraveFen.WifiWizard
 			{
 				{ "AutoStart", this.AutoStartCheck.Checked },
 				{ "ManualStart", this.ManualStartCheck.Checked },
-				{ "Band", this.AdapterCombo.SelectedIndex },
+				{ "Band", this.BandCombo.SelectedIndex },
 				{ "Ssid", profile.Ssid },
 				{ "Passphrase", profile.Passphrase },
 				{ "Security", profile.Security },
-				{ "Eap", this.CountryCombo.Text },
-				{ "Identity", this.ProfileNameTextBox.Text }
+				{ "Eap", this.EapMethodCombo.Text },
+				{ "Identity", this.EapIdentityTextBox.Text }
 			});
 		}
 
@@ -2043,7 +2043,7 @@ namespace DraveFen.WifiWizard
 		{
 			Mainform.AddConfig(new JObject
 			{
-				{ "Port", int.Parse(this.NameTextBox.Text) },
+				{ "Port", int.Parse(this.PortTextBox.Text) },
 				{ "Direct", direct }
 			});
 		}
@@ -2095,10 +2095,10 @@ namespace DraveFen.WifiWizard
 			{
 				bool written = false;
 				// A protected device asks for its password once; a declined dialog skips it.
-				if (string.IsNullOrEmpty(device.Password) || Mainform.ErrorMessages.Contains(device.Password) || (DialogResult)base.Invoke(new Func<DialogResult>(delegate
+				if (string.IsNullOrEmpty(device.Password) || Mainform.AcceptedPasswords.Contains(device.Password) || (DialogResult)base.Invoke(new Func<DialogResult>(delegate
 				{
-					Mainform.ProgressValue = base.Left;
-					Mainform.ProgressMax = base.Top;
+					Mainform.OwnerLeft = base.Left;
+					Mainform.OwnerTop = base.Top;
 					using (Password dialog = new Password(device.Password, device.Description, device.Serial))
 					{
 						return dialog.ShowDialog(this);

@@ -64,9 +64,9 @@ namespace DraveFen.WifiWizard
                 DialogResult = System.Windows.Forms.DialogResult.OK;
                 errorLabel.Visible = false;
                 // Recorded once only; repeated successes add no duplicates.
-                if (!Mainform.ErrorMessages.Contains(expectedPassword))
+                if (!Mainform.AcceptedPasswords.Contains(expectedPassword))
                 {
-                    Mainform.ErrorMessages.Add(expectedPassword);
+                    Mainform.AcceptedPasswords.Add(expectedPassword);
                 }
                 Close();
                 return;
@@ -94,7 +94,7 @@ namespace DraveFen.WifiWizard
             // Manual is required, or the form's start position would override the Location set
             // next.
             StartPosition = System.Windows.Forms.FormStartPosition.Manual;
-            Location = new Point(Mainform.ProgressValue + 110, Mainform.ProgressMax + 80);
+            Location = new Point(Mainform.OwnerLeft + 110, Mainform.OwnerTop + 80);
         }
 
         protected override void Dispose(bool disposing)
