@@ -599,7 +599,7 @@ namespace DraveFen.WifiWizard
 			{
 				try
 				{
-					bool flag = Mainform.ActionsTimer.Change(-1, -1);
+					Mainform.ActionsTimer.Change(-1, -1);
 					// Change(-1, -1) stops further callbacks, but one may already be running on a
 					// pool thread. The 1100 ms wait is longer than the 1000 ms one-shot delay set
 					// on the welcome page, so a running callback gets time to return before
@@ -684,13 +684,13 @@ namespace DraveFen.WifiWizard
 
 		private void SetToolTips()
 		{
-			this.Tooltips.SetToolTip(this.UseExistingRadio, Mainform.LocalStrings.GetString("HelpWifiDone").Replace("\r\n", Environment.NewLine));
+			this.Tooltips.SetToolTip(this.UseExistingRadio, Mainform.LocalStrings.GetString("HelpWifiDone").Replace(Mainform.LineBreak, Environment.NewLine));
 			this.Tooltips.SetToolTip(this.EapMethodCombo, Mainform.LocalStrings.GetString("HelpWifiDevice"));
 			this.Tooltips.SetToolTip(this.EapMethodWarningLabel, Mainform.LocalStrings.GetString("HelpWifiEapMethod"));
 			this.Tooltips.SetToolTip(this.EapIdentityWarningLabel, Mainform.LocalStrings.GetString("HelpWifiEapMethod"));
 			this.Tooltips.SetToolTip(this.HintIconPictureBox, Mainform.LocalStrings.GetString("HelpWifiClickToEdit"));
-			this.Tooltips.SetToolTip(this.DfFormatRadio, Mainform.LocalStrings.GetString("HelpWifiDfFormat").Replace("\r\n", Environment.NewLine));
-			this.Tooltips.SetToolTip(this.MetricFormatRadio, Mainform.LocalStrings.GetString("HelpWifiMetricFirst").Replace("\r\n", Environment.NewLine));
+			this.Tooltips.SetToolTip(this.DfFormatRadio, Mainform.LocalStrings.GetString("HelpWifiDfFormat").Replace(Mainform.LineBreak, Environment.NewLine));
+			this.Tooltips.SetToolTip(this.MetricFormatRadio, Mainform.LocalStrings.GetString("HelpWifiMetricFirst").Replace(Mainform.LineBreak, Environment.NewLine));
 		}
 
 		private void HandleCancelClick(object sender, EventArgs e)
@@ -790,7 +790,7 @@ namespace DraveFen.WifiWizard
 					// resets it on the next page change.
 					e.Cancel = true;
 					base.Cursor = Cursors.WaitCursor;
-					Task task = this.SaveProfilesAsync();
+					_ = this.SaveProfilesAsync();
 					return;
 				}
 				if (this.Wizard.SelectedPage == this.PresetPage)
@@ -832,12 +832,12 @@ namespace DraveFen.WifiWizard
 					// CheckEapFields returns a status code. 0 means the input passed, 1 selects the
 					// WifiEapTooShort tooltip, and any other non-zero value selects FieldRequired.
 					// StartNetworkConfig and EncodeConfig run whatever the result.
-					byte ext = this.CheckEapFields();
+					byte eapStatus = this.CheckEapFields();
 					this.StartNetworkConfig();
 					this.EncodeConfig();
-					if (ext != 0)
+					if (eapStatus != 0)
 					{
-						if (ext == 1)
+						if (eapStatus == 1)
 						{
 							this.Tooltips.SetToolTip(this.EapIdentityWarningLabel, Mainform.LocalStrings.GetString("WifiEapTooShort"));
 							this.Tooltips.SetToolTip(this.EapMethodWarningLabel, Mainform.LocalStrings.GetString("WifiEapTooShort"));
@@ -859,7 +859,7 @@ namespace DraveFen.WifiWizard
 					// default next page.
 					if (Mainform.CurrentMode != AppLinks.WizardMode.WIFI_Unencrypted)
 					{
-						if (ext != 0)
+						if (eapStatus != 0)
 						{
 							this.EapMethodWarningLabel.Visible = (this.EapMethodCombo.Text.Length < 2);
 							this.EapIdentityWarningLabel.Visible = (this.EapIdentityTextBox.Text.Length < 5);
@@ -883,12 +883,10 @@ namespace DraveFen.WifiWizard
 					base.Cursor = Cursors.WaitCursor;
 					this.EncodeConfig();
 					Mainform.HasDirectDevice = false;
-					ScannedType[] array = Mainform.InterfaceTypes;
 					// HasDirectDevice becomes true if any non-null entry has IsInterface false. An
 					// empty array leaves it false.
-					for (int i = 0; i < array.Length; i++)
+					foreach (ScannedType scanned in Mainform.InterfaceTypes)
 					{
-						ScannedType scanned = array[i];
 						if (scanned != null && !scanned.IsInterface)
 						{
 							Mainform.HasDirectDevice = true;
@@ -910,10 +908,8 @@ namespace DraveFen.WifiWizard
 				else if (this.Wizard.SelectedPage == this.ManualConfigPage)
 				{
 					Mainform.HasDirectDevice = false;
-					ScannedType[] array = Mainform.InterfaceTypes;
-					for (int i = 0; i < array.Length; i++)
+					foreach (ScannedType scanned in Mainform.InterfaceTypes)
 					{
-						ScannedType scanned = array[i];
 						if (scanned != null && !scanned.IsInterface)
 						{
 							Mainform.HasDirectDevice = true;
