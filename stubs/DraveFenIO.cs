@@ -45,11 +45,11 @@ namespace DraveFen.SDK.DraveFenIO
             List<ScannedType> found = new List<ScannedType>();
             foreach (string line in Lines("devices.txt"))
             {
-                string[] f = line.Split(';');
-                if (f.Length < 4)
+                string[] fields = line.Split(';');
+                if (fields.Length < 4)
                     continue;
-                devices.Add(new DraveFenHandle { Serial = f[0], Description = f[1], Password = f[2] });
-                found.Add(new ScannedType { IsInterface = f[3].Trim() == "interface" });
+                devices.Add(new DraveFenHandle { Serial = fields[0], Description = fields[1], Password = fields[2] });
+                found.Add(new ScannedType { IsInterface = fields[3].Trim() == "interface" });
             }
             types = found.ToArray();
             return devices.ToArray();
@@ -61,10 +61,10 @@ namespace DraveFen.SDK.DraveFenIO
             List<KeyValuePair<string, int>> networks = new List<KeyValuePair<string, int>>();
             foreach (string line in Lines("networks.txt"))
             {
-                string[] f = line.Split(';');
+                string[] fields = line.Split(';');
                 int signal;
-                if (f.Length == 2 && int.TryParse(f[1], out signal))
-                    networks.Add(new KeyValuePair<string, int>(f[0], signal));
+                if (fields.Length == 2 && int.TryParse(fields[1], out signal))
+                    networks.Add(new KeyValuePair<string, int>(fields[0], signal));
             }
             return networks;
         }
